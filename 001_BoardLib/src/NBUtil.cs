@@ -804,7 +804,7 @@ namespace BoardLib {
             try {
                 string strTmp = NBCmnUtil.TextFileRead(sFileName);
                 if (strTmp != null && strTmp.Trim().Length > 0) {
-                    string[] tmpArray = Regex.Split(strTmp.Trim(), "\r\n");
+                    string[] tmpArray = Regex.Split(strTmp.Trim(), "\r?\n");
                     StringWriter sbTmpText = new StringWriter();
                     for (int n = 0; n < tmpArray.Length; n++) {
                         if (n.Equals(0) == false && n.Equals(tmpArray.Length - 1) == false && StrEmptyChk(tmpArray[n]) == false) {

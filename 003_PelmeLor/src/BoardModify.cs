@@ -7,7 +7,7 @@ using System.Configuration;
 using System.Collections;
 using System.Data.SqlClient;
 using System.Xml;
-using BoardLib.NBLib;
+using static BoardLib.NBLib;
 using BoardLib;
 
 namespace PelmeLor

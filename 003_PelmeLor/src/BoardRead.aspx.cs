@@ -6,7 +6,7 @@ namespace PelmeLor
 	using System.Web.UI;
 	using System.Configuration;
 	using BoardLib;
-	using BoardLib.NBLib;
+	using static BoardLib.NBLib;
 
 	public abstract class BoardWrite : System.Web.UI.UserControl
 	{

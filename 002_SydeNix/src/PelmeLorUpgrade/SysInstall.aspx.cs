@@ -23,7 +23,7 @@ namespace SydeNix.PelmeLorUpgrade
 			{
 				if( BoardLib.VersionInfo.GetTableExist() )
 				{
-					NBCmnUtil.ViewMsgGoUrl(this.Page,"../default.aspx","이미 DB가 설치되어 있습니다.");
+					NBCmnUtil.ViewMsgGoUrl(this.Page,"../Default.aspx","이미 DB가 설치되어 있습니다.");
 				}
 				else
 				{
@@ -94,7 +94,7 @@ namespace SydeNix.PelmeLorUpgrade
 			{
 				if( NBAdminUtil.InstallQryExec(txt_proc_qry.Text) )
 				{
-					NBCmnUtil.ViewMsgGoUrl(this.Page,"../default.aspx","DB 생성 작업이 성공 하였습니다.");
+					NBCmnUtil.ViewMsgGoUrl(this.Page,"../Default.aspx","DB 생성 작업이 성공 하였습니다.");
 				}
 				else
 				{

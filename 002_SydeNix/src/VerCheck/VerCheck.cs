@@ -24,7 +24,8 @@ namespace SydeNix.VerCheck {
 
         /// <remarks/>
         public VerCheck() {
-            this.Url = "http://updates.example/VerCheck.asmx";
+            string urlSetting = System.Configuration.ConfigurationSettings.AppSettings["SydeNix.VerCheck.VerCheck"];
+            this.Url = (urlSetting != null) ? urlSetting : "http://updates.example/VerCheck.asmx";
         }
         
         /// <remarks/>

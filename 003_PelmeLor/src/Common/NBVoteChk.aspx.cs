@@ -10,7 +10,7 @@ namespace PelmeLor.Common {
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
     using System.Xml;
-    using EeekSoft.Web.PopupWin;
+    using EeekSoft.Web;
     using BoardLib;
 
     public class NBVoteChk : System.Web.UI.Page {

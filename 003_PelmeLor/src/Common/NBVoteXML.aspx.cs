@@ -7,7 +7,7 @@ namespace PelmeLor.Common {
     using System.Text.RegularExpressions;
     using System.IO;
     using System.Xml;
-    using EeekSoft.Web.PopupWin;
+    using EeekSoft.Web;
     using BoardLib;
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace PelmeLor.Common {
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
-    using EeekSoft.Web.PopupWin;
+    using EeekSoft.Web;
     using BoardLib;
 
     /// <summary>

@@ -6,7 +6,7 @@ namespace PelmeLor.Common {
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using EeekSoft.Web.PopupWin;
+    using EeekSoft.Web;
     using BoardLib;
 
     /// <summary>

@@ -18,7 +18,8 @@ namespace PelmeLor.CyviNo_DpPost
         
         public DpPost()
         {
-            this.Url = "http://websvc.example/dppost/dppost.asmx";
+            string urlSetting = System.Configuration.ConfigurationSettings.AppSettings["PelmeLor.CyviNo_DpPost.DpPost"];
+            this.Url = (urlSetting != null) ? urlSetting : "http://websvc.example/dppost/dppost.asmx";
         }
 
         

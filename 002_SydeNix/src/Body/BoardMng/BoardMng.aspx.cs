@@ -502,7 +502,7 @@ namespace SydeNix.Body.BoardMng
 		private void btnSignOut_Click(object sender, EventArgs e) {	
 			NBCmnUtil.SaveCookiValue("SYDENIX_MBNO", string.Empty, 10.0D);
 			NBCmnUtil.SaveCookiValue("SYDENIX_ADMINGROUP", string.Empty, 10.0D);
-			NBCmnUtil.ViewMsgGoUrl(this.Page, "../../default.aspx", string.Empty);
+			NBCmnUtil.ViewMsgGoUrl(this.Page, "../../Default.aspx", string.Empty);
 		}
 		#endregion
 	}

@@ -20,7 +20,7 @@ namespace SydeNix.Body.MngPages.AppCfg {
 		protected System.Web.UI.WebControls.ImageButton imgbtn_design_save;
 	
 		private void Page_Load(object sender, System.EventArgs e) {
-			BoardMng BoardMngPg = (BoardMng)Parent.Page;
+			BoardMng.BoardMng BoardMngPg = (BoardMng.BoardMng)Parent.Page;
 			NBAdminUtil.view_pagetitle((Label)BoardMngPg.FindControl("lbl_page_name"), "환경 설정", false);
 			BindStr();
 		}

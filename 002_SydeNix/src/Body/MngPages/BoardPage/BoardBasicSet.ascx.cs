@@ -56,7 +56,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
 		private void Page_Load(object sender, System.EventArgs e) {
 			try {
 				NBAdminUtil.GetReqStr(ref gBoardName, ref gBoardNo);
-				BoardMng BoardMngPg = (BoardMng)Parent.Page;
+				BoardMng.BoardMng BoardMngPg = (BoardMng.BoardMng)Parent.Page;
 				NBAdminUtil.view_pagetitle((Label)BoardMngPg.FindControl("lbl_page_name"), "[<font color='#FFC0C0'>"+gBoardName+"</font>] : 기본설정 변경", false);
 				CfgOldDataLoad();
 				set_button_script();

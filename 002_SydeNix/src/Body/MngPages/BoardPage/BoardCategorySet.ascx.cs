@@ -209,7 +209,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
                     ArrayList objCreateParam = new ArrayList();                 // 파라메터
 
                     TextBox txt_cat_name_edit = (TextBox)e.Item.FindControl("txt_cat_name_edit");
-                    objCreateParam.Add(DBUtil.InsertParamItem("cat_name", NBLib.FieldQryType.Normal, txt_cat_name_edit.Text));
+                    objCreateParam.Add(DBUtil.InsertParamItem("cat_name", NBLib.FieldQryType.Char, txt_cat_name_edit.Text));
 
                     string gQryStr = DBUtil.CreateUpdateQry("NB_CategoryData", objCreateParam,
                                                             "board_no = '" + gBoardNo.Replace("'", "''") + "' and cat_code='" + dGroupList.DataKeys[e.Item.ItemIndex].ToString().Replace("'", "''") + "'");
@@ -261,9 +261,9 @@ namespace SydeNix.Body.MngPages.BoardPage {
                     DBUtil.DBConnection(ref dbConn);                        // DB Connection
                     ArrayList objCreateParam = new ArrayList();             // 파라메터
 
-                    objCreateParam.Add(DBUtil.InsertParamItem("board_no", NBLib.FieldQryType.Normal, gBoardNo));
-                    objCreateParam.Add(DBUtil.InsertParamItem("cat_code", NBLib.FieldQryType.Normal, txt_cat_code.Text));
-                    objCreateParam.Add(DBUtil.InsertParamItem("cat_name", NBLib.FieldQryType.Normal, txt_cat_name.Text));
+                    objCreateParam.Add(DBUtil.InsertParamItem("board_no", NBLib.FieldQryType.Char, gBoardNo));
+                    objCreateParam.Add(DBUtil.InsertParamItem("cat_code", NBLib.FieldQryType.Char, txt_cat_code.Text));
+                    objCreateParam.Add(DBUtil.InsertParamItem("cat_name", NBLib.FieldQryType.Char, txt_cat_name.Text));
                     string gQryStr = DBUtil.CreateInsertQry("NB_CategoryData", objCreateParam);
                     if(gQryStr.Trim().Length > 0) {                                     // 쿼리가 있으면...
                         SqlHelper.ExecuteNonQuery(dbConn, CommandType.Text, gQryStr);   // 쿼리 실행

@@ -223,7 +223,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 
 					TextBox txt_group_name_edit = (TextBox) e.Item.FindControl("txt_group_name_edit");
 
-          prmList.Add(DBUtil.InsertParamItem("group_name",NBLib.FieldQryType.nvcharType,txt_group_name_edit.Text));
+          prmList.Add(DBUtil.InsertParamItem("group_name",NBLib.FieldQryType.Char,txt_group_name_edit.Text));
 
 					string sUpdateQry= DBUtil.CreateUpdateQry("NB_GroupInfo",prmList,"group_code='" + dGroupList.DataKeys[e.Item.ItemIndex].ToString().Replace("'","''") + "'");
 					if (sUpdateQry.Trim().Length>0)
@@ -265,8 +265,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         {
           DBUtil.DBConnection(ref dbSqlConn);
 					ArrayList prmList= new ArrayList();
-					prmList.Add(DBUtil.InsertParamItem("group_code",NBLib.FieldQryType.nvcharType,txt_group_code.Text));
-					prmList.Add(DBUtil.InsertParamItem("group_name",NBLib.FieldQryType.nvcharType,txt_group_name.Text));
+					prmList.Add(DBUtil.InsertParamItem("group_code",NBLib.FieldQryType.Char,txt_group_code.Text));
+					prmList.Add(DBUtil.InsertParamItem("group_name",NBLib.FieldQryType.Char,txt_group_name.Text));
 					
           string sInsertQry= DBUtil.CreateInsertQry("NB_GroupInfo",prmList);
           if (sInsertQry.Trim().Length > 0)

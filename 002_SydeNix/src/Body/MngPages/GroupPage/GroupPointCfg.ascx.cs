@@ -88,7 +88,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 		{
 			// 쿼리 시 필드, 형식, 값 세팅
 			ArrayList alstQryItem = new ArrayList();
-			alstQryItem.Add(DBUtil.InsertParamItem("group_code", NBLib.FieldQryType.StringType, sGroupCode));
+			alstQryItem.Add(DBUtil.InsertParamItem("group_code", NBLib.FieldQryType.Char, sGroupCode));
 			string sSql = DBUtil.CreateInsertQry("NB_GroupPointCfg", alstQryItem);
 			
 			int iRowAffected = SqlHelper.ExecuteNonQuery(dbSqlConn, CommandType.Text, sSql);

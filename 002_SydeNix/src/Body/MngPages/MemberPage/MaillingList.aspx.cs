@@ -241,12 +241,12 @@ namespace SydeNix.Body.MngPages.MemberPage
                     ArrayList arrSQL = new ArrayList();
                     DBUtil.DBConnection(ref objConn);
 
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_name", NBLib.FieldQryType.text, txt_mail_name.Text));
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_subject", NBLib.FieldQryType.text, txt_mail_subject.Text));
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_sender", NBLib.FieldQryType.text, txt_mail_sender.Text));
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_bcc", NBLib.FieldQryType.text, txt_mail_bcc.Text));
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_body", NBLib.FieldQryType.text, txt_mail_body.Text));
-                    arrSQL.Add(DBUtil.InsertParamItem("mail_body_type", NBLib.FieldQryType.text, ddl_mail_body_type.SelectedValue));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_name", NBLib.FieldQryType.Char, txt_mail_name.Text));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_subject", NBLib.FieldQryType.Char, txt_mail_subject.Text));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_sender", NBLib.FieldQryType.Char, txt_mail_sender.Text));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_bcc", NBLib.FieldQryType.Char, txt_mail_bcc.Text));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_body", NBLib.FieldQryType.Char, txt_mail_body.Text));
+                    arrSQL.Add(DBUtil.InsertParamItem("mail_body_type", NBLib.FieldQryType.Char, ddl_mail_body_type.SelectedValue));
 
                     string sQryStr = DBUtil.CreateUpdateQry("NB_MaillingData", arrSQL, "mail_code='" + txt_mail_code.Text.Trim().Replace("'", "''") + "'");
 
@@ -369,13 +369,13 @@ namespace SydeNix.Body.MngPages.MemberPage
 					ArrayList	arrSQL = new ArrayList();
 					DBUtil.DBConnection(ref objConn);
 
-					arrSQL.Add(DBUtil.InsertParamItem("mail_code"		     ,NBLib.FieldQryType.text,txt_mail_code.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_name"		     ,NBLib.FieldQryType.text,txt_mail_name.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_subject"		 ,NBLib.FieldQryType.text,txt_mail_subject.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_sender"          ,NBLib.FieldQryType.text,txt_mail_sender.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_bcc"             ,NBLib.FieldQryType.text,txt_mail_bcc.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_body"            ,NBLib.FieldQryType.text,txt_mail_body.Text));
-					arrSQL.Add(DBUtil.InsertParamItem("mail_body_type"       ,NBLib.FieldQryType.text,ddl_mail_body_type.SelectedValue));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_code"		     ,NBLib.FieldQryType.Char,txt_mail_code.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_name"		     ,NBLib.FieldQryType.Char,txt_mail_name.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_subject"		 ,NBLib.FieldQryType.Char,txt_mail_subject.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_sender"          ,NBLib.FieldQryType.Char,txt_mail_sender.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_bcc"             ,NBLib.FieldQryType.Char,txt_mail_bcc.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_body"            ,NBLib.FieldQryType.Char,txt_mail_body.Text));
+					arrSQL.Add(DBUtil.InsertParamItem("mail_body_type"       ,NBLib.FieldQryType.Char,ddl_mail_body_type.SelectedValue));
 
 					string sQryStr = DBUtil.CreateInsertQry("NB_MaillingData", arrSQL);
 					

@@ -177,7 +177,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 			ArrayList arrParams = new ArrayList();
 
 			arrParams.Add((object[])DBUtil.InsertParamItem(
-				"join_idx", NBLib.FieldQryType.Number, "1"
+				"join_idx", NBLib.FieldQryType.Num, "1"
 				));
 			string sQry = DBUtil.CreateInsertQry("NB_JoinItemCfg", arrParams);
 

@@ -72,7 +72,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 		private bool InsertDefaultValue(SqlConnection dbSqlConn)
 		{
 			ArrayList alParam = new ArrayList();
-			alParam.Add(DBUtil.InsertParamItem("idx_no",		NBLib.FieldQryType.SqlInt,		"1"));
+			alParam.Add(DBUtil.InsertParamItem("idx_no",		NBLib.FieldQryType.Num,		"1"));
 
 			string cmdText = DBUtil.CreateInsertQry("NB_PointCfg", alParam);
 			int retVal = SqlHelper.ExecuteNonQuery(dbSqlConn, CommandType.Text, cmdText);

@@ -226,7 +226,7 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
 				dt_rslt.Columns.Add("subject", typeof(string));
 				dt_rslt.Columns.Add("write_date", typeof(string));
 
-				DBUtil.DBConnection(out sqlConn);
+				DBUtil.DBConnection(ref sqlConn);
 
 				//게시판 리스트
 				DataSet ds_board_list = SqlHelper.ExecuteDataset(sqlConn, CommandType.Text, AdminQryLib.GetBoardTableListWithName());
@@ -272,7 +272,7 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
 			}
 			finally
 			{
-				DBUtil.DBConnDispose(out sqlConn);
+				DBUtil.DBConnDispose(ref sqlConn);
 			}
 		}
 		#endregion
