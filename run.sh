@@ -7,11 +7,16 @@ set -e
 ROOT=$(cd "$(dirname "$0")" && pwd)
 RUN=$ROOT/.run
 PORT=${PORT:-8080}
+DB_PORT=${DB_PORT:-1433}
+DB_USER=${DB_USER:-sa}
+DB_PASSWORD=${DB_PASSWORD:-PelmeLor#1}
+DB_DATA=${DB_DATA:-$RUN/sqldata}
 export MONO_IOMAP=all
 
 build() {
 	dotnet build "$ROOT/003_PelmeLor/PelmeLor.csproj" -nologo -v q
 	dotnet build "$ROOT/002_SydeNix/SydeNix.csproj" -nologo -v q
+	dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -nologo -v q
 }
 
 stop() {
@@ -34,6 +39,9 @@ start() {
 	stop
 	mkdir -p "$RUN/logs"
 	build
+	dotnet "$ROOT/stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll" --port "$DB_PORT" --user "$DB_USER" \
+		--password "$DB_PASSWORD" --data "$DB_DATA" > "$RUN/logs/sqlserver.log" 2>&1 &
+	echo $! > "$RUN/sqlserver.pid"
 	fastcgi-mono-server4 /applications=/:"$ROOT/site" /socket=tcp:127.0.0.1:9000 \
 		/logfile="$RUN/logs/fastcgi.log" > "$RUN/logs/fastcgi.out" 2>&1 &
 	echo $! > "$RUN/fastcgi.pid"
@@ -61,9 +69,11 @@ http {
 CONF
 	mkdir -p "$RUN/tmp"
 	nginx -c "$RUN/nginx.conf" -p "$RUN"
+	wait_port "$DB_PORT"
 	wait_port 9000
 	wait_port "$PORT"
 	echo "Admin site: http://127.0.0.1:$PORT/sydenix/Login.aspx"
+	echo "Database (SQL Server stand-in): server 127.0.0.1,$DB_PORT, user $DB_USER, password $DB_PASSWORD"
 	echo "Board site: http://127.0.0.1:$PORT/PelmeLor/NBBoardMain.aspx?bno=001001"
 }
 

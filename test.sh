@@ -3,6 +3,8 @@
 # stops what it started and prints "N passed, N failed". The tests reset the site's setup files.
 ROOT=$(cd "$(dirname "$0")" && pwd)
 cd "$ROOT"
+export DB_DATA="$ROOT/.run/testdata"
+rm -rf "$DB_DATA"
 ./run.sh start || { ./run.sh stop; echo "0 passed, 1 failed"; exit 1; }
 dotnet test tests/BoardSite.Tests.csproj -nologo --logger "trx;LogFileName=results.trx" --results-directory "$ROOT/.run/tests" 2>&1 | tee "$ROOT/.run/test.log"
 code=${PIPESTATUS[0]}
