@@ -32,6 +32,14 @@ public sealed class WebForm
         return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(form)));
     }
 
+    // Follows the page's script redirect: location.href="...".
+    public async Task<string> FollowScript()
+    {
+        var m = Regex.Match(Html, "location.href=\"((?:[^\"\\\\]|\\\\.)*)\"");
+        Assert.True(m.Success, "no script redirect at " + Url + "\n" + Html);
+        return await Get(Regex.Unescape(m.Groups[1].Value));
+    }
+
     // The text of the page's alert("...") script, or null.
     public string Alert()
     {
