@@ -27,10 +27,16 @@ public static class Site
     // A configured site on an installed database (the install script run from SysInstall.aspx).
     public static async Task Ready()
     {
-        if (File.Exists(CfgFile) && File.ReadAllText(CfgFile).Contains($"\"{DbName}\"")
-            && Scalar(DbName, "SELECT COUNT(*) FROM sysobjects WHERE name = 'NB_ApplicationCfg'") is int n && n > 0)
+        if (!File.Exists(CfgFile) || !File.ReadAllText(CfgFile).Contains($"\"{DbName}\""))
+            await Configure(DbName);
+        if (Scalar(DbName, "SELECT COUNT(*) FROM sysobjects WHERE name = 'NB_ApplicationCfg'") is int n && n > 0)
             return;
-        await Configure(DbName);
+        await Install(DbName);
+    }
+
+    public static async Task Install(string db)
+    {
+        await Configure(db);
         var web = new WebForm();
         await web.Get("/sydenix/PelmeLorUpgrade/SysInstall.aspx");
         await web.Post(null, "imgbtn_start_proc");
@@ -54,4 +60,6 @@ public static class Site
         conn.Open();
         return new SqlCommand(sql, conn).ExecuteScalar();
     }
+
+    public static void Exec(string db, string sql) => Scalar(db, sql);
 }

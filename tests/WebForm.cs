@@ -25,9 +25,9 @@ public sealed class WebForm
     public async Task<string> Post(Dictionary<string, string> fields = null, string imageButton = null, string eventTarget = null)
     {
         var form = FormFields();
-        if (eventTarget != null) form["__EVENTTARGET"] = eventTarget;
-        foreach (var f in fields ?? new()) { if (f.Value == null) form.Remove(f.Key); else form[f.Key] = f.Value; }
-        if (imageButton != null) { form[imageButton + ".x"] = "1"; form[imageButton + ".y"] = "1"; }
+        if (eventTarget != null) form["__EVENTTARGET"] = Name(eventTarget);
+        foreach (var f in fields ?? new()) { if (f.Value == null) form.Remove(Name(f.Key)); else form[Name(f.Key)] = f.Value; }
+        if (imageButton != null) { form[Name(imageButton) + ".x"] = "1"; form[Name(imageButton) + ".y"] = "1"; }
         string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
         return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(form)));
     }
@@ -38,6 +38,16 @@ public sealed class WebForm
         var m = Regex.Match(Html, "location.href=\"((?:[^\"\\\\]|\\\\.)*)\"");
         Assert.True(m.Success, "no script redirect at " + Url + "\n" + Html);
         return await Get(Regex.Unescape(m.Groups[1].Value));
+    }
+
+    // The rendered name of a control: its ID, or the name that ends in $ID inside a user control.
+    public string Name(string id)
+    {
+        if (Html.Contains($"name=\"{id}\"") || id.Contains('$')) return id;
+        var m = Regex.Match(Html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"");
+        if (m.Success) return m.Groups[1].Value;
+        m = Regex.Match(Html, "__doPostBack\\(&#39;([^&]*\\$" + Regex.Escape(id) + ")&#39;");
+        return m.Success ? m.Groups[1].Value : id;
     }
 
     // The text of the page's alert("...") script, or null.

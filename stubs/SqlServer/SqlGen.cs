@@ -101,7 +101,7 @@ sealed class SqlGen
     {
         var a = f.Parameters;
         string P(int i) => i < a.Count ? Expr(a[i]) : "NULL";
-        string Part(int i) => Literal(((ColumnReferenceExpression)a[i]).MultiPartIdentifier.Identifiers.Last().Value);
+        string Part(int i) => Literal(a[i] is ColumnReferenceExpression c ? c.MultiPartIdentifier.Identifiers.Last().Value : ((Literal)a[i]).Value);
         string name = f.FunctionName.Value.ToUpperInvariant();
         switch (name)
         {

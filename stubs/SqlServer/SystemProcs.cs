@@ -41,8 +41,7 @@ static class SystemProcs
                         new object[] { table, "dbo", "user table", db.Scalar("SELECT crdate FROM sysobjects WHERE name = @t", new() { ["@t"] = table }) }), true);
                     var rows = cols.Rows.Select(r =>
                     {
-                        var m = Regex.Match((string)r[1], @"^(\w+)(?:\((\d+)")
-                            ;
+                        var m = Regex.Match((string)r[1], @"^(\w+)(?:\((\d+))?");
                         string type = m.Success ? m.Groups[1].Value : "int";
                         int n = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0;
                         int len = type switch
