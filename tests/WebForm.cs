@@ -22,6 +22,11 @@ public sealed class WebForm
         return await Read(await http.GetAsync(new Uri(Url ?? new Uri(Site), path)));
     }
 
+    const char ManySeparator = '\u001f';
+
+    // Several values for one field, as a multi-select list posts them.
+    public static string Many(params string[] values) => string.Join(ManySeparator, values);
+
     public async Task<string> Post(Dictionary<string, string> fields = null, string imageButton = null, string eventTarget = null)
     {
         var form = FormFields();
@@ -29,7 +34,8 @@ public sealed class WebForm
         foreach (var f in fields ?? new()) { if (f.Value == null) form.Remove(Name(f.Key)); else form[Name(f.Key)] = f.Value; }
         if (imageButton != null) { form[Name(imageButton) + ".x"] = "1"; form[Name(imageButton) + ".y"] = "1"; }
         string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-        return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(form)));
+        var pairs = form.SelectMany(f => f.Value.Split(ManySeparator).Select(v => new KeyValuePair<string, string>(f.Key, v)));
+        return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(pairs)));
     }
 
     // Follows the page's script redirect: location.href="...".
@@ -80,7 +86,8 @@ public sealed class WebForm
         foreach (Match m in Regex.Matches(Html, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
         {
             var options = Regex.Matches(m.Groups[2].Value, "<option\\b[^>]*>");
-            var chosen = options.FirstOrDefault(o => o.Value.Contains("selected")) ?? options.FirstOrDefault();
+            var chosen = options.FirstOrDefault(o => o.Value.Contains("selected"))
+                ?? (Regex.IsMatch(m.Groups[1].Value, "size=\"([2-9]|\\d\\d)|multiple") ? null : options.FirstOrDefault());
             if (chosen != null) form[Attr(m.Groups[1].Value, "name")] = Attr(chosen.Value, "value");
         }
         return form;

@@ -126,6 +126,8 @@ sealed class TokenWriter
     readonly MemoryStream ms = new();
 
     public byte[] ToArray() => ms.ToArray();
+    public long Mark => ms.Length;
+    public void Reset(long mark) => ms.SetLength(mark);
     void U8(int v) => ms.WriteByte((byte)v);
     void U16(int v) { U8(v); U8(v >> 8); }
     void U32(long v) { U16((int)(v & 0xFFFF)); U16((int)(v >> 16)); }
@@ -212,16 +214,16 @@ sealed class TokenWriter
         switch (t)
         {
             case ColType.Int:
-                if (v == null) U8(0); else { U8(4); U32(Convert.ToInt32(v)); }
+                if (v == null) U8(0); else { U8(4); U32(Convert.ToInt32(Values.ToNumber(v))); }
                 break;
             case ColType.BigInt:
-                if (v == null) U8(0); else { U8(8); U64((ulong)Convert.ToInt64(v)); }
+                if (v == null) U8(0); else { U8(8); U64((ulong)Convert.ToInt64(Values.ToNumber(v))); }
                 break;
             case ColType.Bit:
-                if (v == null) U8(0); else { U8(1); U8(Convert.ToInt64(v) != 0 ? 1 : 0); }
+                if (v == null) U8(0); else { U8(1); U8(Convert.ToInt64(Values.ToNumber(v)) != 0 ? 1 : 0); }
                 break;
             case ColType.Float:
-                if (v == null) U8(0); else { U8(8); ms.Write(BitConverter.GetBytes(Convert.ToDouble(v))); }
+                if (v == null) U8(0); else { U8(8); ms.Write(BitConverter.GetBytes(Convert.ToDouble(Values.ToNumber(v)))); }
                 break;
             case ColType.DateTime:
                 if (v == null || !Values.TryDate(v, out var dt)) { U8(0); break; }

@@ -36,6 +36,7 @@ static class Values
     {
         if (v is long or double or null) return v;
         var s = ToText(v).Trim();
+        if (s == "") return 0L;
         if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var l)) return l;
         if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) return f;
         throw new TdsException(245, $"Conversion failed when converting the varchar value '{s}' to data type int.");
