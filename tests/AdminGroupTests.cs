@@ -85,6 +85,10 @@ public class AdminGroupTests
         await web.Post(new() { ["UserPageControl$dGroupList$ctl01$txt_cat_name_edit"] = "공지사항" }, eventTarget: "UserPageControl$dGroupList$ctl01$ctl00");
         await web.Get(cat);
         Assert.Matches("<td>01</td><td>\\s*공지사항", web.Html);
+        Site.Exec(Site.DbName, $"INSERT INTO NB_BoardData_{bno} (idx_no, ref_no, writer, subject, content, cat_code) VALUES (1, 1, 'w', 's', 'c', '01')");
+        await web.Post(new() { ["ddl_src_cat"] = "01", ["ddl_tar_cat"] = "02" }, "imgbtn_cat_move");
+        Assert.Equal("02", Site.Scalar(Site.DbName, $"SELECT cat_code FROM NB_BoardData_{bno} WHERE idx_no = 1"));
+        await web.Get(cat);
         await web.Post(null, eventTarget: "UserPageControl$dGroupList$ctl02$lnk_cat_del");
         await web.Get(cat);
         Assert.DoesNotContain("잡담", web.Html);
