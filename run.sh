@@ -11,12 +11,14 @@ DB_PORT=${DB_PORT:-1433}
 DB_USER=${DB_USER:-sa}
 DB_PASSWORD=${DB_PASSWORD:-PelmeLor#1}
 DB_DATA=${DB_DATA:-$RUN/sqldata}
+MAIL_DIR=${MAIL_DIR:-$RUN/mail}
 export MONO_IOMAP=all
 
 build() {
 	dotnet build "$ROOT/003_PelmeLor/PelmeLor.csproj" -nologo -v q
 	dotnet build "$ROOT/002_SydeNix/SydeNix.csproj" -nologo -v q
 	dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -nologo -v q
+	dotnet build "$ROOT/stubs/Smtp/Smtp.csproj" -nologo -v q
 }
 
 stop() {
@@ -42,6 +44,8 @@ start() {
 	dotnet "$ROOT/stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll" --port "$DB_PORT" --user "$DB_USER" \
 		--password "$DB_PASSWORD" --data "$DB_DATA" > "$RUN/logs/sqlserver.log" 2>&1 &
 	echo $! > "$RUN/sqlserver.pid"
+	dotnet "$ROOT/stubs/Smtp/bin/Debug/net10.0/Smtp.dll" --port 25 --dir "$MAIL_DIR" > "$RUN/logs/smtp.log" 2>&1 &
+	echo $! > "$RUN/smtp.pid"
 	fastcgi-mono-server4 /applications=/:"$ROOT/site" /socket=tcp:127.0.0.1:9000 \
 		/logfile="$RUN/logs/fastcgi.log" > "$RUN/logs/fastcgi.out" 2>&1 &
 	echo $! > "$RUN/fastcgi.pid"
@@ -70,10 +74,12 @@ CONF
 	mkdir -p "$RUN/tmp"
 	nginx -c "$RUN/nginx.conf" -p "$RUN"
 	wait_port "$DB_PORT"
+	wait_port 25
 	wait_port 9000
 	wait_port "$PORT"
 	echo "Admin site: http://127.0.0.1:$PORT/sydenix/Login.aspx"
 	echo "Database (SQL Server stand-in): server 127.0.0.1,$DB_PORT, user $DB_USER, password $DB_PASSWORD"
+	echo "Mail sink: 127.0.0.1:25, messages kept in $MAIL_DIR"
 	echo "Board site: http://127.0.0.1:$PORT/PelmeLor/NBBoardMain.aspx?bno=001001"
 }
 

@@ -117,10 +117,11 @@ sealed class SqlGen
             case "CHARINDEX": return $"tsql_charindex({P(0)}, {P(1)}, {P(2)})";
             case "SCOPE_IDENTITY": return Param("@g_identity", scope.Session.Identity);
             case "DB_NAME": return Literal(scope.Session.Db.Name);
-            case "OBJECT_ID": return $"(SELECT id FROM sysobjects WHERE name = {P(0)})";
+            // Derived columns that share no name with the outer query, so an outer [id] stays outer.
+            case "OBJECT_ID": return $"(SELECT obj_id FROM (SELECT id AS obj_id, name AS obj_name FROM sysobjects) WHERE obj_name = {P(0)})";
             case "OBJECTPROPERTY":
                 string type = ((StringLiteral)a[1]).Value.Equals("IsProcedure", StringComparison.OrdinalIgnoreCase) ? "P" : "U";
-                return $"(SELECT COUNT(*) FROM sysobjects WHERE id = {P(0)} AND type = '{type}')";
+                return $"(SELECT COUNT(*) FROM (SELECT id AS obj_id, type AS obj_type FROM sysobjects) WHERE obj_id = {P(0)} AND obj_type = '{type}')";
             case "COUNT": case "SUM": case "MAX": case "MIN": case "AVG":
                 return name.ToLowerInvariant() + "(" + (f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "") + string.Join(", ", a.Select(Expr)) + ")";
             default: return name.ToLowerInvariant() + "(" + string.Join(", ", a.Select(Expr)) + ")";
