@@ -36,6 +36,15 @@ public class AdminMemberTests
         await web.Post(new() { [sel] = "on" }, "imgbtn_enable_true");
         Assert.Equal("1", Site.Scalar(Site.DbName, $"SELECT user_enable FROM NB_MemberData WHERE guest_no = '{guestNo}'"));
 
+        await web.Post(new() { [sel] = "on" }, "imgbtn_chg_lvl");
+        string popup = Regex.Match(web.Html, "ChangeMemberLevel.aspx\\?cn=[^']*").Value;
+        string back = web.Url.ToString();
+        await web.Get("/sydenix/Body/MngPages/MemberPage/" + popup);
+        await web.Post(new() { ["hid_guest_nos"] = guestNo + "|", ["ddl_level"] = "05", ["btn_level_save"] = "x" });
+        Assert.Equal("05", Site.Scalar(Site.DbName, $"SELECT level_code FROM NB_MemberData WHERE guest_no = '{guestNo}'"));
+        await web.Get(back);
+        await web.Post(new() { ["txt_mem_id"] = prefix, ["txt_page_cnt"] = "2" }, "imgbtn_search_on");
+
         await web.Post(new() { ["ddl_csv_file"] = "2" }, "imgbtn_csv_save");
         Assert.Contains(prefix + "0", web.Html);
         await web.Get(Mng + "MemMng.ascx");
