@@ -65,7 +65,8 @@ static class SystemProcs
                     }
                     string table = Arg(0);
                     long rows = (long)db.Scalar("SELECT COUNT(*) FROM " + SqlGen.Quote(table));
-                    long bytes = (long)(db.Scalar("SELECT SUM(pgsize) FROM dbstat WHERE name = @t", new() { ["@t"] = table }) ?? 0L);
+                    var cols = e.Query("SELECT name FROM pragma_table_info(@t)", new() { ["@t"] = table }).Rows.Select(r => $"ifnull(length([{r[0]}]), 0)");
+                    long bytes = Convert.ToInt64(db.Scalar($"SELECT ifnull(SUM({string.Join(" + ", cols)}), 0) FROM {SqlGen.Quote(table)}") ?? 0L);
                     long data = bytes / 1024;
                     s.Out.Result(Set(new[] { "name", "rows", "reserved", "data", "index_size", "unused" }, new[] { S, S, S, S, S, S },
                         new object[] { table, rows.ToString(), $"{data} KB", $"{data} KB", "0 KB", "0 KB" }), true);
