@@ -13,3 +13,19 @@ public static class Members
         return web;
     }
 }
+
+// Posts as the board's write page makes them.
+public static class Posts
+{
+    public static async Task<WebForm> WriteAsGuest(string bno, string subject, string content)
+    {
+        var web = new WebForm();
+        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
+        await web.Post(new()
+        {
+            ["WNTxtName"] = "손님", ["WNTxtPwd"] = "1111", ["WNTxtEmail"] = "guest@example.com",
+            ["WNTxtSubject"] = subject, ["WNTxtContent"] = content,
+        }, "WBImgSave");
+        return web;
+    }
+}

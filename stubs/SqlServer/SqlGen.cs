@@ -247,7 +247,12 @@ sealed class SqlGen
             if (qs.Count == 1 && joins.TryGetValue(qs.First(), out var list)) list.Add(c);
             else rest.Add(Bool(c));
         }
-        string Key(TableReference t) => t is NamedTableReference n ? (n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value) : "";
+        string Key(TableReference t) => t switch
+        {
+            NamedTableReference n => n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value,
+            TableReferenceWithAlias a => a.Alias?.Value ?? "",
+            _ => "",
+        };
         var outer = from.TableReferences.Where(t => !joins.ContainsKey(Key(t))).Select(TableRef);
         var sql = string.Join(", ", outer);
         foreach (var t in from.TableReferences.Where(t => joins.ContainsKey(Key(t))))

@@ -59,8 +59,11 @@ static class Values
             return TryDate(v, out var dt) ? FormatDate(dt) : throw new TdsException(241, "Conversion failed when converting date and/or time from character string.");
         if (type.Contains("char") || type.Contains("text"))
         {
-            if (v is string s && LooksLikeDate(s) && TryDate(s, out var sd)) return style == null ? sd.ToString("MMM d yyyy h:mmtt", CultureInfo.InvariantCulture) : DateStyle(sd, style.Value);
-            return ToText(v);
+            string text = v is string s && LooksLikeDate(s) && TryDate(s, out var sd)
+                ? (style == null ? sd.ToString("MMM d yyyy h:mmtt", CultureInfo.InvariantCulture) : DateStyle(sd, style.Value)) : ToText(v);
+            // char(n) / varchar(n) keep the first n characters, as SQL Server truncates.
+            var len = Regex.Match(type, @"\((\d+)\)");
+            return len.Success && text.Length > int.Parse(len.Groups[1].Value) ? text.Substring(0, int.Parse(len.Groups[1].Value)) : text;
         }
         return v;
     }
