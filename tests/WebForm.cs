@@ -22,12 +22,15 @@ public sealed class WebForm
         return await Read(await http.GetAsync(new Uri(Url ?? new Uri(Site), path)));
     }
 
+    public async Task<byte[]> Bytes(string path) => await http.GetByteArrayAsync(new Uri(Url ?? new Uri(Site), path));
+
     const char ManySeparator = '\u001f';
 
     // Several values for one field, as a multi-select list posts them.
     public static string Many(params string[] values) => string.Join(ManySeparator, values);
 
-    public async Task<string> Post(Dictionary<string, string> fields = null, string imageButton = null, string eventTarget = null)
+    public async Task<string> Post(Dictionary<string, string> fields = null, string imageButton = null, string eventTarget = null,
+        params (string Name, string FileName, byte[] Data)[] files)
     {
         var form = FormFields();
         if (eventTarget != null) form["__EVENTTARGET"] = Name(eventTarget);
@@ -35,7 +38,11 @@ public sealed class WebForm
         if (imageButton != null) { form[Name(imageButton) + ".x"] = "1"; form[Name(imageButton) + ".y"] = "1"; }
         string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
         var pairs = form.SelectMany(f => f.Value.Split(ManySeparator).Select(v => new KeyValuePair<string, string>(f.Key, v)));
-        return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(pairs)));
+        if (files.Length == 0) return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(pairs)));
+        var multipart = new MultipartFormDataContent();
+        foreach (var p in pairs) multipart.Add(new StringContent(p.Value), p.Key);
+        foreach (var f in files) multipart.Add(new ByteArrayContent(f.Data), f.Name, f.FileName);
+        return await Read(await http.PostAsync(new Uri(Url, action), multipart));
     }
 
     // Follows the page's script redirect: location.href="...".

@@ -64,13 +64,13 @@ namespace PelmeLor.Common
 
             if (this.mBoardNo.Equals("1000000"))
             {
-                sUpFilepath = NBUtil.GetUploadRootPath() + "\\NB_MemPic";
+                sUpFilepath = NBUtil.GetUploadRootPath() + Path.DirectorySeparatorChar + "NB_MemPic";
             }
             else
             {
-                sUpFilepath = NBUtil.GetUploadRootPath() + "\\NB_BoardData_" + this.mBoardNo;
+                sUpFilepath = NBUtil.GetUploadRootPath() + Path.DirectorySeparatorChar + "NB_BoardData_" + this.mBoardNo;
             }
-            sFilePath2 = sUpFilepath.Trim() + "\\" + this.mImgName;
+            sFilePath2 = sUpFilepath.Trim() + Path.DirectorySeparatorChar + this.mImgName;
             try
             {
                 if (!IsInsideFolder(sUpFilepath.Trim(), sFilePath2)) return;
