@@ -12,20 +12,34 @@ public static class Members
         }, "WBBtnSave");
         return web;
     }
+
+    public static async Task<WebForm> Login(string bno, string id, string password)
+    {
+        var web = new WebForm();
+        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LOGIN");
+        await web.Post(new() { ["WNTxtId"] = id, ["WNTxtPwd"] = password }, "WBImgLoginOk");
+        return web;
+    }
 }
 
 // Posts as the board's write page makes them.
 public static class Posts
 {
-    public static async Task<WebForm> WriteAsGuest(string bno, string subject, string content)
+    public static async Task<WebForm> WriteAsGuest(string bno, string subject, string content, string query = "mode=WRITE",
+        Dictionary<string, string> more = null)
     {
         var web = new WebForm();
-        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
-        await web.Post(new()
+        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&" + query);
+        var fields = new Dictionary<string, string>
         {
             ["WNTxtName"] = "손님", ["WNTxtPwd"] = "1111", ["WNTxtEmail"] = "guest@example.com",
             ["WNTxtSubject"] = subject, ["WNTxtContent"] = content,
-        }, "WBImgSave");
+        };
+        foreach (var f in more ?? new()) fields[f.Key] = f.Value;
+        await web.Post(fields, "WBImgSave");
         return web;
     }
+
+    public static int Idx(string bno, string subject) =>
+        Convert.ToInt32(Site.Scalar(Site.DbName, $"SELECT MAX(idx_no) FROM NB_BoardData_{bno} WHERE subject = N'{subject}'"));
 }
