@@ -166,4 +166,45 @@ public class BoardTests
         await web.Post(new() { ["txt_pwd"] = "1111" }, "btn_del_ok");
         Assert.Equal(0, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
     }
+
+    [Fact]
+    public async Task PrivatePostAsksForItsPassword()
+    {
+        string bno = await NewBoard(), id = Unique("p");
+        await Members.SignUp(bno, id, "pw1234");
+        var member = await Members.Login(bno, id, "pw1234");
+        await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
+        await member.Post(new() { ["WNChkSecret"] = "on" }, eventTarget: "WNChkSecret");
+        await member.Post(new() { ["WNTxtSubject"] = "비밀 글", ["WNTxtContent"] = "비밀 내용", ["WNTxtEmail"] = id + "@example.com", ["WNChkSecret"] = "on", ["WNTxtPwd"] = "5555" }, "WBImgSave");
+        int idx = Posts.Idx(bno, "비밀 글");
+
+        var guest = new WebForm();
+        await guest.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=VIEW&idxno={idx}");
+        Assert.EndsWith("/PelmeLor/Common/PrivateWin.aspx", guest.Url.AbsolutePath);
+        Assert.DoesNotContain("비밀 내용", guest.Html);
+        await guest.Post(new() { ["txtPwd"] = "0000", ["btnSend"] = "x" });
+        Assert.Equal("비밀번호가 일치하지 않습니다.", guest.Alert());
+        await guest.Post(new() { ["txtPwd"] = "5555", ["btnSend"] = "x" });
+        Assert.Contains("비밀 내용", guest.Html);
+    }
+
+    [Fact]
+    public async Task PrintPreviewAndTheEmbeddedBoardShowTheBoard()
+    {
+        string bno = await NewBoard();
+        await Posts.WriteAsGuest(bno, "보일 글", "보일 내용");
+        int idx = Posts.Idx(bno, "보일 글");
+        var web = new WebForm();
+        await web.Get("/PelmeLor/NBDocPrint.aspx?ids=NBUC_WNLblContent");
+        Assert.Contains("\"NBUC_WNLblContent\"", web.Html);
+        await web.Get($"/PelmeLor/BoardPreview.aspx?bno={bno}&mode=LIST");
+        Assert.Equal("보일 글", Subjects(web.Html).Single());
+        foreach (var mode in new[] { "LIST", $"VIEW&idxno={idx}" })
+        {
+            await web.Get($"/PelmeLor/NBBoardPlace.aspx?bno={bno}&mode={mode}");
+            Assert.Contains(mode == "LIST" ? "보일 글" : "보일 내용", web.Html);
+        }
+        await web.Get($"/PelmeLor/NBBoardPlace.aspx?bno={bno}&mode=WRITE");
+        Assert.Contains("WBImgSave", web.Html);
+    }
 }

@@ -19,6 +19,7 @@ public sealed class WebForm
 
     public async Task<string> Get(string path)
     {
+        http.DefaultRequestHeaders.Referrer = Url;
         return await Read(await http.GetAsync(new Uri(Url ?? new Uri(Site), path)));
     }
 
@@ -37,6 +38,7 @@ public sealed class WebForm
         foreach (var f in fields ?? new()) { if (f.Value == null) form.Remove(Name(f.Key)); else form[Name(f.Key)] = f.Value; }
         if (imageButton != null) { form[Name(imageButton) + ".x"] = "1"; form[Name(imageButton) + ".y"] = "1"; }
         string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+        http.DefaultRequestHeaders.Referrer = Url;
         var pairs = form.SelectMany(f => f.Value.Split(ManySeparator).Select(v => new KeyValuePair<string, string>(f.Key, v)));
         if (files.Length == 0) return await Read(await http.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(pairs)));
         var multipart = new MultipartFormDataContent();

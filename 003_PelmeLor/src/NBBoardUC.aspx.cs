@@ -272,6 +272,7 @@ namespace PelmeLor
 		private void InitializeComponent()
 		{
 			this.Load += new System.EventHandler(this.Page_Load);
+			this.PreRender += new System.EventHandler(this.Page_PreRender);
 		}
 		#endregion
 	}
