@@ -270,12 +270,12 @@ sealed class Engine
                 sc.Assign(((SelectSetVariable)qs.SelectElements[i]).Variable.Name, last[i]);
             return;
         }
-        var rs = Query(g.Query(sel.QueryExpression), g.Params);
+        var rs = Query(g.Query(sel.QueryExpression), g.Params, g.StaticTypes);
         s.RowCount = rs.Rows.Count;
         s.Out.Result(rs, InProc);
     }
 
-    public ResultSet Query(string sql, Dictionary<string, object> prms)
+    public ResultSet Query(string sql, Dictionary<string, object> prms, List<ColType?> staticTypes = null)
     {
         var rs = new ResultSet();
         using var cmd = s.Db.Command(sql, prms);
@@ -292,24 +292,30 @@ sealed class Engine
             for (int i = 0; i < row.Length; i++) row[i] = r.IsDBNull(i) ? null : r.GetValue(i);
             rs.Rows.Add(row);
         }
-        for (int i = 0; i < rs.Columns.Count; i++) rs.Columns[i].Type = TypeOf(decl[i], rs.Rows.Select(x => x[i]));
+        for (int i = 0; i < rs.Columns.Count; i++)
+            rs.Columns[i].Type = Declared(decl[i]) ?? (staticTypes != null && i < staticTypes.Count ? staticTypes[i] : null) ?? TypeOf(decl[i], rs.Rows.Select(x => x[i]));
         return rs;
+    }
+
+    // The SQL Server type a column's declared type gives (SQLite's own storage names give none).
+    static ColType? Declared(string decl)
+    {
+        decl = (decl ?? "").ToLowerInvariant();
+        if (decl is "integer" or "real" or "text" or "blob" or "") return null;
+        if (decl.Contains("bigint")) return ColType.BigInt;
+        if (decl.Contains("int")) return ColType.Int;
+        if (decl == "bit") return ColType.Bit;
+        if (decl.Contains("date")) return ColType.DateTime;
+        if (decl.Contains("char") || decl.Contains("text")) return ColType.NVarChar;
+        if (decl.Contains("image") || decl.Contains("binary")) return ColType.VarBinary;
+        if (decl.Contains("float") || decl.Contains("real") || decl.Contains("dec") || decl.Contains("num") || decl.Contains("money")) return ColType.Float;
+        return null;
     }
 
     // A column's SQL Server type: from its declared type, else from the values it holds.
     public static ColType TypeOf(string decl, IEnumerable<object> values)
     {
-        decl = (decl ?? "").ToLowerInvariant();
-        if (decl is not ("integer" or "real" or "text" or "blob" or ""))
-        {
-            if (decl.Contains("bigint")) return ColType.BigInt;
-            if (decl.Contains("int")) return ColType.Int;
-            if (decl == "bit") return ColType.Bit;
-            if (decl.Contains("date")) return ColType.DateTime;
-            if (decl.Contains("char") || decl.Contains("text")) return ColType.NVarChar;
-            if (decl.Contains("image") || decl.Contains("binary")) return ColType.VarBinary;
-            if (decl.Contains("float") || decl.Contains("real") || decl.Contains("dec") || decl.Contains("num") || decl.Contains("money")) return ColType.Float;
-        }
+        if (Declared(decl) is ColType declared) return declared;
         var vals = values.Where(v => v != null).ToList();
         if (vals.Count == 0) return ColType.NVarChar;
         if (vals.All(v => v is long)) return vals.All(v => (long)v is >= int.MinValue and <= int.MaxValue) ? ColType.Int : ColType.BigInt;

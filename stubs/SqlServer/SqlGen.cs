@@ -5,6 +5,9 @@ sealed class SqlGen
 {
     readonly Scope scope;
     public readonly Dictionary<string, object> Params = new();
+    // The SQL Server types of the outer select list as the expressions give them (null: unknown),
+    // for the result columns whose type SQLite can't tell (no declared type, no rows).
+    public List<ColType?> StaticTypes;
 
     public SqlGen(Scope scope) { this.scope = scope; }
 
@@ -176,6 +179,8 @@ sealed class SqlGen
                 return Query(bq.FirstQueryExpression) + op + Query(bq.SecondQueryExpression) + OrderBy(bq.OrderByClause);
         }
         var qs = (QuerySpecification)q;
+        if (StaticTypes == null && !qs.SelectElements.OfType<SelectStarExpression>().Any())
+            StaticTypes = qs.SelectElements.Select(e => e is SelectScalarExpression se ? StaticType(se.Expression) : null).ToList();
         var sb = new System.Text.StringBuilder("SELECT ");
         if (qs.UniqueRowFilter == UniqueRowFilter.Distinct) sb.Append("DISTINCT ");
         sb.Append(string.Join(", ", (elements ?? qs.SelectElements).Select(SelectElement)));
@@ -189,6 +194,35 @@ sealed class SqlGen
         sb.Append(OrderBy(qs.OrderByClause));
         if (qs.TopRowFilter != null) sb.Append(" LIMIT ").Append(Expr(qs.TopRowFilter.Expression));
         return sb.ToString();
+    }
+
+    ColType? StaticType(ScalarExpression e)
+    {
+        static ColType? Named(string type) => type.Contains("bigint") ? ColType.BigInt : type.Contains("int") ? ColType.Int
+            : type.Contains("date") ? ColType.DateTime : type.Contains("char") || type.Contains("text") ? ColType.NVarChar
+            : type is "float" or "real" or "money" || type.StartsWith("decimal") || type.StartsWith("numeric") ? ColType.Float : null;
+        switch (e)
+        {
+            case IntegerLiteral: return ColType.Int;
+            case NumericLiteral or RealLiteral or MoneyLiteral: return ColType.Float;
+            case StringLiteral: return ColType.NVarChar;
+            case ParenthesisExpression p: return StaticType(p.Expression);
+            case ConvertCall cv: return Named(TypeName(cv.DataType));
+            case CastCall cc: return Named(TypeName(cc.DataType));
+            case VariableReference v: return Named(scope.Lookup(v.Name).Type ?? "");
+            case SearchedCaseExpression sc: return StaticType(sc.WhenClauses[0].ThenExpression);
+            case FunctionCall f:
+                switch (f.FunctionName.Value.ToUpperInvariant())
+                {
+                    case "COUNT": case "LEN": case "DATEDIFF": case "CHARINDEX": case "YEAR": case "MONTH": case "DAY": case "DATEPART": return ColType.Int;
+                    case "GETDATE": case "DATEADD": return ColType.DateTime;
+                    case "ISNULL": return StaticType(f.Parameters[0]) ?? StaticType(f.Parameters[1]);
+                    case "SUM": case "MAX": case "MIN": case "AVG": return StaticType(f.Parameters[0]);
+                    case "SUBSTRING": case "REPLACE": case "LTRIM": case "RTRIM": case "UPPER": case "LOWER": return ColType.NVarChar;
+                }
+                break;
+        }
+        return null;
     }
 
     string OrderBy(OrderByClause o) => o == null ? "" :
