@@ -60,6 +60,8 @@ http {
 	fastcgi_temp_path $RUN/tmp;
 	server {
 		listen 127.0.0.1:$PORT;
+		# The board summaries fetch the site's own RSS at http://<host>/ without a port.
+		listen 127.0.0.1:80;
 		root $ROOT/site;
 		location / {
 			include /etc/nginx/fastcgi_params;

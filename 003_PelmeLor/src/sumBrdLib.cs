@@ -69,7 +69,7 @@ namespace PelmeLor
 				ParamValidChk(arrParm);
 
 				string rssSrc = "http://" + HttpContext.Current.Request.Url.Host;
-				rssSrc = rssSrc + "/pelmelor/Common/BoardRss.aspx?bno=" + arrParm[0];
+				rssSrc = rssSrc + "/PelmeLor/Common/BoardRss.aspx?bno=" + arrParm[0];
 
 				XmlNode chan = GetBoardSrcItem(rssSrc);
 				string sReadHtmlText = GetSkinText(HttpContext.Current.Server.MapPath(arrParm[1]));
@@ -171,7 +171,7 @@ namespace PelmeLor
 				// RSS 정보 조회
 				string rssSrc = "http://" + HttpContext.Current.Request.Url.Host;
 				rssSrc = rssSrc +
-					"/pelmelor/Common/globalsearch.aspx?tcnt=" + arrParm[0] +
+					"/PelmeLor/Common/GlobalSearch.aspx?tcnt=" + arrParm[0] +
 					"&type=" + arrParm[1] +
 					"&stype=" + arrParm[2] +
 					"&stxt=" + HttpContext.Current.Server.UrlEncode(arrParm[3]);
