@@ -116,7 +116,7 @@ public class AdminMemberTests
     }
 
     [Fact]
-    public async Task JoinDesignAndPointsAreSaved()
+    public async Task JoinAndLoginDesignAndPointsAreSaved()
     {
         var web = await Site.Admin();
         string bno = await Board(web), title = Unique("가입제목");
@@ -130,6 +130,12 @@ public class AdminMemberTests
         await web.Post(new() { ["txt_jointitle_cont"] = title + "미리" }, "imbbtn_design_preview");
         await join.Get($"/PelmeLor/BoardPreview.aspx?bno={bno}&mode=JOIN");
         Assert.Contains(title + "미리", join.Html);
+
+        await web.Get(Mng + "LoginDesignSet.ascx");
+        await web.Post(new() { ["ddl_logintitle_view"] = "1", ["txt_logintitle_cont"] = title + "로그인" }, "imgbtn_design_save");
+        Assert.Equal("수정 완료", web.Alert());
+        await join.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LOGIN");
+        Assert.Contains(title + "로그인", join.Html);
 
         await web.Get(Mng + "PointCfg.ascx");
         await web.Post(new() { ["ntxt_write_point"] = "5" }, "imgbtn_save");

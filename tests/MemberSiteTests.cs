@@ -16,7 +16,11 @@ public class MemberSiteTests
     [Fact]
     public async Task SignUpChecksTheIdAndPasswordsThenTheMemberLogsIn()
     {
-        string bno = await NewBoard(), id = Unique("su");
+        string bno = await NewBoard(), id = Unique("su"), item = Unique("취미");
+        var admin = await Site.Admin();
+        await admin.Get("/sydenix/Body/BoardMng/BoardMng.aspx?pgc=MemberPage/AddItemCfg.ascx");
+        await admin.Post(new() { ["txt_add_item_name"] = item, ["ddl_add_item_use"] = "1", ["ddl_add_item_type"] = "01", ["txt_add_item_len"] = "20", ["btn_add_item_save"] = "x" });
+        string code = Regex.Match(admin.Html, "<option value=\"(\\d+)\">" + item + "<").Groups[1].Value;
         var join = new WebForm();
         await join.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=JOIN");
         await join.Post(new() { ["WNTxtLoginId"] = "admin" }, eventTarget: "LnkCheckUserId");
@@ -26,8 +30,13 @@ public class MemberSiteTests
         // The code checks the password confirmation in the join skin's script only.
         Assert.Contains("!= NB_Val(\"NBUC_WNTxtPwdConfirm\")) { alert(\"비밀번호 확인이 일치하지 않습니다.\")", join.Html);
 
-        await Members.SignUp(bno, id, "pw1234");
-        Assert.Equal("회원" + id, Site.Scalar(Site.DbName, $"SELECT mem_name FROM NB_MemberData WHERE mem_id = '{id}'"));
+        await join.Post(new()
+        {
+            ["WNTxtLoginId"] = id, ["WNTxtLoginPwd"] = "pw1234", ["WNTxtPwdConfirm"] = "pw1234", ["WNTxtMbName"] = "가입자",
+            ["WNTxtEmail"] = id + "@example.com", [$"NBUC$additem_{code}_01"] = "등산",
+        }, "WBBtnSave");
+        Assert.Equal("가입자", Site.Scalar(Site.DbName, $"SELECT mem_name FROM NB_MemberData WHERE mem_id = '{id}'"));
+        Assert.Equal("등산", Site.Scalar(Site.DbName, $"SELECT a.add_item_value FROM NB_AddMemberData a, NB_MemberData m WHERE a.guest_no = m.guest_no AND m.mem_id = '{id}' AND a.add_item_code = '{code}'"));
         var member = await Members.Login(bno, id, "pw1234");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST");
         Assert.Contains("NBUC_lnk_LogoutBtn", member.Html);
