@@ -42,7 +42,7 @@ public class BoardTests
     }
 
     [Fact]
-    public async Task WriteStoresThePostAndItsFilesButNotAnEmptySubject()
+    public async Task WriteAndModifyStoreThePostAndItsFilesButNotAnEmptySubject()
     {
         string bno = await NewBoard(), id = Unique("w");
         Site.Exec(Site.DbName, $"UPDATE NB_BoardCfg SET write_alert = '1' WHERE board_no = '{bno}'");
@@ -63,6 +63,15 @@ public class BoardTests
         await list.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST");
         Assert.Equal("첨부 글", Subjects(list.Html)[0]);
         Assert.True(Directory.GetFiles(mailDir).Length > mails);
+
+        int idx = Posts.Idx(bno, "첨부 글");
+        await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=MODIFY&idxno={idx}");
+        await member.Post(new() { ["WNTxtSubject"] = "고친 첨부 글", ["WNTxtContent"] = "고친 내용", ["WNTxtEmail"] = id + "@example.com", ["NBFileUp_Desc"] = WebForm.Many("", "") },
+            "WBImgSave", null, ("NBFileUp_File", "new.bin", new byte[] { 7, 7 }));
+        Assert.Equal("고친 첨부 글", Site.Scalar(Site.DbName, $"SELECT subject FROM NB_BoardData_{bno} WHERE idx_no = {idx}"));
+        Assert.Equal("new", Site.Scalar(Site.DbName, $"SELECT file_name FROM NB_FileData_{bno} WHERE idx_no = {idx} AND fidx_no = 0"));
+        Assert.True(File.Exists(Path.Combine(folder, "new.bin")));
+        Assert.False(File.Exists(Path.Combine(folder, "doc.bin")));
 
         await Posts.WriteAsGuest(bno, " ", "제목 없음");
         Assert.Equal(1, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
