@@ -76,8 +76,7 @@ public class BoardExtraTests
         string target = await AdminGroupTests.NewBoard(admin, gno, Unique("대상"));
         var member = await Member(bno);
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
-        await member.Post(new() { ["WNTxtSubject"] = "옮길 글", ["WNTxtContent"] = "내용", ["WNTxtEmail"] = "m@example.com", ["NBFileUp_Desc"] = WebForm.Many("", "") },
-            "WBImgSave", null, ("NBFileUp_File", "move.txt", new byte[] { 1, 2, 3 }));
+        await Posts.WithFiles(member, "옮길 글", "내용", "", ("move.txt", new byte[] { 1, 2, 3 }));
         await Posts.WriteAsGuest(bno, "지울 글", "내용");
         int moved = Posts.Idx(bno, "옮길 글"), deleted = Posts.Idx(bno, "지울 글");
 
@@ -114,8 +113,7 @@ public class BoardExtraTests
         Site.Exec(Site.DbName, $"UPDATE NB_BoardCfg SET musicboard_use = '1' WHERE board_no = '{bno}'");
         var member = await Member(bno);
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
-        await member.Post(new() { ["WNTxtSubject"] = "노래", ["WNTxtContent"] = "들어요", ["WNTxtEmail"] = "s@example.com", ["NBFileUp_Desc"] = WebForm.Many("봄노래|가수", "") },
-            "WBImgSave", null, ("NBFileUp_File", "song.mp3", new byte[] { 0xFF, 0xFB, 0x90 }));
+        await Posts.WithFiles(member, "노래", "들어요", "봄노래|가수", ("song.mp3", new byte[] { 0xFF, 0xFB, 0x90 }));
         int idx = Posts.Idx(bno, "노래");
         await web.Get($"/PelmeLor/PelmeLorPlayer.aspx?bno={bno}&mfile={idx}%230");
         Assert.Contains($"value=\"{idx}|0|song.mp3\"", web.Html);

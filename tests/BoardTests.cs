@@ -53,8 +53,7 @@ public class BoardTests
         var member = await Members.Login(bno, id, "pw1234");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
         byte[] doc = { 1, 2, 3, 0, 255, 65 }, gif = File.ReadAllBytes(WebForm.SitePath("blank.gif"));
-        await member.Post(new() { ["WNTxtSubject"] = "첨부 글", ["WNTxtContent"] = "첨부 내용", ["WNTxtEmail"] = id + "@example.com", ["NBFileUp_Desc"] = WebForm.Many("", "") },
-            "WBImgSave", null, ("NBFileUp_File", "doc.bin", doc), ("NBFileUp_File", "pic.gif", gif));
+        await Posts.WithFiles(member, "첨부 글", "첨부 내용", "", ("doc.bin", doc), ("pic.gif", gif));
         string folder = Path.Combine(Site.UploadPath, "NB_BoardData_" + bno);
         Assert.Equal(doc, File.ReadAllBytes(Path.Combine(folder, "doc.bin")));
         Assert.Equal(gif, File.ReadAllBytes(Path.Combine(folder, "pic.gif")));
@@ -66,8 +65,7 @@ public class BoardTests
 
         int idx = Posts.Idx(bno, "첨부 글");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=MODIFY&idxno={idx}");
-        await member.Post(new() { ["WNTxtSubject"] = "고친 첨부 글", ["WNTxtContent"] = "고친 내용", ["WNTxtEmail"] = id + "@example.com", ["NBFileUp_Desc"] = WebForm.Many("", "") },
-            "WBImgSave", null, ("NBFileUp_File", "new.bin", new byte[] { 7, 7 }));
+        await Posts.WithFiles(member, "고친 첨부 글", "고친 내용", "", ("new.bin", new byte[] { 7, 7 }));
         Assert.Equal("고친 첨부 글", Site.Scalar(Site.DbName, $"SELECT subject FROM NB_BoardData_{bno} WHERE idx_no = {idx}"));
         Assert.Equal("new", Site.Scalar(Site.DbName, $"SELECT file_name FROM NB_FileData_{bno} WHERE idx_no = {idx} AND fidx_no = 0"));
         Assert.True(File.Exists(Path.Combine(folder, "new.bin")));
@@ -86,8 +84,7 @@ public class BoardTests
         var member = await Members.Login(bno, id, "pw1234");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
         byte[] doc = { 9, 8, 7, 0, 1 }, gif = File.ReadAllBytes(WebForm.SitePath("blank.gif"));
-        await member.Post(new() { ["WNTxtSubject"] = "본 글", ["WNTxtContent"] = "본문 내용", ["WNTxtEmail"] = id + "@example.com", ["NBFileUp_Desc"] = WebForm.Many("", "") },
-            "WBImgSave", null, ("NBFileUp_File", "doc.bin", doc), ("NBFileUp_File", "pic.gif", gif));
+        await Posts.WithFiles(member, "본 글", "본문 내용", "", ("doc.bin", doc), ("pic.gif", gif));
         await Posts.WriteAsGuest(bno, "뒷 글", "뒤");
         int idx = Posts.Idx(bno, "본 글");
 

@@ -40,6 +40,12 @@ public static class Posts
         return web;
     }
 
+    // A member's post with attachments, on the page web is at (the write or modify page); the form has
+    // two upload rows, so two descriptions go with it.
+    public static async Task WithFiles(WebForm web, string subject, string content, string desc, params (string FileName, byte[] Data)[] files) =>
+        await web.Post(new() { ["WNTxtSubject"] = subject, ["WNTxtContent"] = content, ["WNTxtEmail"] = "member@example.com", ["NBFileUp_Desc"] = WebForm.Many(desc, "") },
+            "WBImgSave", null, files.Select(f => ("NBFileUp_File", f.FileName, f.Data)).ToArray());
+
     public static int Idx(string bno, string subject) =>
         Convert.ToInt32(Site.Scalar(Site.DbName, $"SELECT MAX(idx_no) FROM NB_BoardData_{bno} WHERE subject = N'{subject}'"));
 }

@@ -148,38 +148,31 @@ namespace BoardLib {
 			return Convert.ToInt32(SqlHelper.ExecuteScalar(oConn, CommandType.Text, sQry));
 		}
 
-		public static int RunDBToNone(CommandType oType, string sQry, params SqlParameter[] oParams) {
+		// 설정 파일의 DB에 접속하여 작업을 수행하고 연결을 해제한다.
+		private static T RunDB<T>(Func<SqlConnection, T> oWork) {
 			SqlConnection oConn = null;
 			try {
 				DBConnection(ref oConn);
-				return SqlHelper.ExecuteNonQuery(oConn, oType, sQry, oParams);
+				return oWork(oConn);
 			} finally {
 				DBConnDispose(ref oConn);
 			}
+		}
+
+		public static int RunDBToNone(CommandType oType, string sQry, params SqlParameter[] oParams) {
+			return RunDB(oConn => SqlHelper.ExecuteNonQuery(oConn, oType, sQry, oParams));
 		}
 
 		/// <summary>
 		/// 첫 행 첫 열의 값을 문자열로 돌려준다. 값이 없으면 null
 		/// </summary>
 		public static string RunDBToScalar(CommandType oType, string sQry, params SqlParameter[] oParams) {
-			SqlConnection oConn = null;
-			try {
-				DBConnection(ref oConn);
-				object oRtn = SqlHelper.ExecuteScalar(oConn, oType, sQry, oParams);
-				return (oRtn == null || oRtn == DBNull.Value) ? null : oRtn.ToString();
-			} finally {
-				DBConnDispose(ref oConn);
-			}
+			object oRtn = RunDB(oConn => SqlHelper.ExecuteScalar(oConn, oType, sQry, oParams));
+			return (oRtn == null || oRtn == DBNull.Value) ? null : oRtn.ToString();
 		}
 
 		public static DataSet RunDBToDataSet(CommandType oType, string sQry, params SqlParameter[] oParams) {
-			SqlConnection oConn = null;
-			try {
-				DBConnection(ref oConn);
-				return SqlHelper.ExecuteDataset(oConn, oType, sQry, oParams);
-			} finally {
-				DBConnDispose(ref oConn);
-			}
+			return RunDB(oConn => SqlHelper.ExecuteDataset(oConn, oType, sQry, oParams));
 		}
 
 		public static DataTable RunDBToDataTable(CommandType oType, string sQry, params SqlParameter[] oParams) {

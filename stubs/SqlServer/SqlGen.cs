@@ -184,7 +184,7 @@ sealed class SqlGen
         var sb = new System.Text.StringBuilder("SELECT ");
         if (qs.UniqueRowFilter == UniqueRowFilter.Distinct) sb.Append("DISTINCT ");
         sb.Append(string.Join(", ", (elements ?? qs.SelectElements).Select(SelectElement)));
-        string where = qs.WhereClause?.SearchCondition == null ? null : null;
+        string where = null;
         if (qs.FromClause != null) sb.Append(" FROM ").Append(From(qs.FromClause, qs.WhereClause?.SearchCondition, out where));
         else if (qs.WhereClause != null) where = Bool(qs.WhereClause.SearchCondition);
         if (!string.IsNullOrEmpty(where)) sb.Append(" WHERE ").Append(where);
