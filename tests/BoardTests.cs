@@ -30,7 +30,8 @@ public class BoardTests
         await admin.Post(new() { ["WNTxtSubject"] = "공지", ["WNTxtContent"] = "공지 내용", ["WNChkNotice"] = "on", ["WNTxtEmail"] = "a@example.com" }, "WBImgSave");
 
         var web = new WebForm();
-        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST");
+        await web.Get($"/PelmeLor/Board.aspx?bno={bno}");
+        Assert.Contains($"href=\"/PelmeLor/Board.aspx?bno={bno}&amp;mode=WRITE", web.Html);
         Assert.Equal(new[] { "공지", "글10", "글09", "글08", "글07", "글06", "글05", "글04", "글03", "글02" }, Subjects(web.Html));
         Assert.Contains("전체 12건 (1/2", Text(web.Html));
         await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST&goto=2");
@@ -65,6 +66,7 @@ public class BoardTests
 
         int idx = Posts.Idx(bno, "첨부 글");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=MODIFY&idxno={idx}");
+        Assert.Matches("<textarea [^>]*WNTxtContent[^>]*>\r?\n?첨부 내용</textarea>", member.Html);
         await Posts.WithFiles(member, "고친 첨부 글", "고친 내용", "", ("new.bin", new byte[] { 7, 7 }));
         Assert.Equal("고친 첨부 글", Site.Scalar(Site.DbName, $"SELECT subject FROM NB_BoardData_{bno} WHERE idx_no = {idx}"));
         Assert.Equal("new", Site.Scalar(Site.DbName, $"SELECT file_name FROM NB_FileData_{bno} WHERE idx_no = {idx} AND fidx_no = 0"));

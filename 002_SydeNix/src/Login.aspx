@@ -18,7 +18,7 @@ function ErrInputProc(oId) { if (oId && oId.value == "") oId.focus(); }
 <tr><td>아이디</td><td><asp:TextBox id="txt_mem_id" runat="server" Enabled="false" /></td></tr>
 <tr><td>비밀번호</td><td><asp:TextBox id="txt_mem_pwd" runat="server" TextMode="Password" Enabled="false" /></td></tr>
 <tr><td colspan="2"><asp:CheckBox id="chk_id_save" runat="server" Text="아이디 저장" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="ibtn_login_ok" runat="server" ImageUrl="/blank.gif" AlternateText="로그인" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="ibtn_login_ok" runat="server" AlternateText="로그인" /></td></tr>
 </table>
 <asp:Label id="lbl_login_msg" runat="server" />
 </form>

@@ -165,6 +165,8 @@ namespace PelmeLor
 				// same value is also exposed through UserCtrl_PreFix.
 				mUC.ID = UserCtrl_PreFix;
 				mUC.EnableViewState = false;
+				// The list skin reads its mode from the address; hand it the defaulted one.
+				if( mUC is BoardList ) ( (BoardList)mUC ).ViewMode = gViewMode;
 
 				ControlHolder.Controls.Add( mUC );
 			}

@@ -15,7 +15,7 @@
 <tr><td>DB 아이디</td><td><asp:TextBox id="txt_db_uid" runat="server" /></td></tr>
 <tr><td>DB 비밀번호</td><td><asp:TextBox id="txt_db_upwd" runat="server" TextMode="Password" /></td></tr>
 </table>
-<asp:ImageButton id="imgbtn_start_proc" runat="server" ImageUrl="/blank.gif" AlternateText="저장" />
+<asp:ImageButton id="imgbtn_start_proc" runat="server" AlternateText="저장" />
 </form>
 </body>
 </html>

@@ -11,7 +11,7 @@
 첨부파일 구조 변환: <asp:LinkButton id="lnk_spl_upgrade" runat="server" Text="변환 실행" />
 </asp:Panel>
 <asp:TextBox id="txt_proc_qry" runat="server" TextMode="MultiLine" Rows="30" Columns="100" /><br>
-<asp:ImageButton id="imgbtn_start_proc" runat="server" ImageUrl="/blank.gif" AlternateText="업그레이드 시작" />
+<asp:ImageButton id="imgbtn_start_proc" runat="server" AlternateText="업그레이드 시작" />
 </form>
 </body>
 </html>

@@ -18,13 +18,13 @@ function AdminLoginChk() {
 <table>
 <tr><td>아이디</td><td><asp:TextBox id="WNTxtAdminID" runat="server" /></td></tr>
 <tr><td>비밀번호</td><td><asp:TextBox id="WNTxtAdminPwd" runat="server" TextMode="Password" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="WNIMGBtnLoginOK" runat="server" ImageUrl="/blank.gif" AlternateText="로그인" OnClientClick="return AdminLoginChk();" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="WNIMGBtnLoginOK" runat="server" AlternateText="로그인" OnClientClick="return AdminLoginChk();" /></td></tr>
 </table>
 </asp:Panel>
 <asp:Panel id="pnl_logouted" runat="server">
 <table id="tbl_login_after" runat="server">
 <tr><td>관리자로 로그인되어 있습니다.</td></tr>
-<tr><td><asp:ImageButton id="WNIMGBtnAdminAccess" runat="server" ImageUrl="/blank.gif" AlternateText="관리 화면" /></td></tr>
+<tr><td><asp:ImageButton id="WNIMGBtnAdminAccess" runat="server" AlternateText="관리 화면" /></td></tr>
 </table>
 </asp:Panel>
 <input type="button" value="닫기" onclick="self.close();">

@@ -15,7 +15,7 @@ function NB_CmmtDelChk() {
 <form id="CmmtDel" method="post" runat="server">
 <div style="display:<%= dispNotLogin %>">
 코멘트 비밀번호: <asp:TextBox id="WNTxtPwd" runat="server" TextMode="Password" />
-<asp:ImageButton id="WBImgDelOk" runat="server" ImageUrl="/blank.gif" AlternateText="삭제" OnClientClick="return NB_CmmtDelChk();" />
+<asp:ImageButton id="WBImgDelOk" runat="server" AlternateText="삭제" OnClientClick="return NB_CmmtDelChk();" />
 <a href="javascript:self.close();">닫기</a>
 </div>
 <div style="display:<%= dispLogin %>">

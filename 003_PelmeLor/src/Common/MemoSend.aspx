@@ -22,7 +22,7 @@ function NB_MemoSendChk() {
 <tr><td>받는 사람</td><td><asp:TextBox id="txtSendTarID" runat="server" /></td></tr>
 <tr><td>제목</td><td><asp:TextBox id="txtSendMsgTitle" runat="server" Columns="40" /></td></tr>
 <tr><td>내용</td><td><asp:TextBox id="txtSendMsgCont" runat="server" TextMode="MultiLine" Rows="5" Columns="40" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="btnMemoSend" runat="server" ImageUrl="/blank.gif" AlternateText="보내기" OnClientClick="return NB_MemoSendChk();" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="btnMemoSend" runat="server" AlternateText="보내기" OnClientClick="return NB_MemoSendChk();" /></td></tr>
 </table>
 <div><b>보낸 쪽지</b></div>
 <table id="tblSendMemoList" runat="server" width="100%" cellspacing="0" cellpadding="2"></table>

@@ -18,8 +18,8 @@ function NB_Zip_SelectAddr(sMode, sZip, sAddr) {
 <body>
 <form id="ZipSearch" method="post" runat="server">
 <div>동 이름: <asp:TextBox id="WNTxtDong" runat="server" />
-<asp:ImageButton id="WBImgSearch" runat="server" ImageUrl="/blank.gif" AlternateText="검색" />
-<asp:ImageButton id="WBImgClose" runat="server" ImageUrl="/blank.gif" AlternateText="닫기" OnClientClick="self.close(); return false;" /></div>
+<asp:ImageButton id="WBImgSearch" runat="server" AlternateText="검색" />
+<asp:ImageButton id="WBImgClose" runat="server" AlternateText="닫기" OnClientClick="self.close(); return false;" /></div>
 <asp:Table id="WTTblZipNoList" runat="server" Width="100%" Visible="false" />
 </form>
 </body>

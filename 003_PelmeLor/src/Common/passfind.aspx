@@ -19,7 +19,7 @@ function NB_PassFindChk() {
 <tr><td>아이디</td><td><asp:TextBox id="txt_mem_id" runat="server" /></td></tr>
 <tr><td>질문</td><td><asp:DropDownList id="ddl_passfind_q" runat="server" /></td></tr>
 <tr><td>답</td><td><asp:TextBox id="txt_passfind_a" runat="server" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="btn_start_find" runat="server" ImageUrl="/blank.gif" AlternateText="찾기" OnClientClick="return NB_PassFindChk();" /> <a href="javascript:self.close();">닫기</a></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="btn_start_find" runat="server" AlternateText="찾기" OnClientClick="return NB_PassFindChk();" /> <a href="javascript:self.close();">닫기</a></td></tr>
 </table>
 <div><asp:Literal id="ltr_result" runat="server" /></div>
 </form>

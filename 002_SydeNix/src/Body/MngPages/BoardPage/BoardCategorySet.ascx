@@ -28,11 +28,11 @@
 <table>
 <tr><td>코드</td><td><asp:TextBox id="txt_cat_code" runat="server" Columns="4" ReadOnly="true" /></td></tr>
 <tr><td>이름</td><td><asp:TextBox id="txt_cat_name" runat="server" MaxLength="50" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_cat_add" runat="server" ImageUrl="/blank.gif" AlternateText="카테고리 추가" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_cat_add" runat="server" AlternateText="카테고리 추가" /></td></tr>
 </table>
 <br>
 <b>카테고리 글 이동</b>
 <table>
 <tr><td><asp:DropDownList id="ddl_src_cat" runat="server" /> 의 글을 <asp:DropDownList id="ddl_tar_cat" runat="server" /> 로
-	<asp:ImageButton id="imgbtn_cat_move" runat="server" ImageUrl="/blank.gif" AlternateText="이동" /></td></tr>
+	<asp:ImageButton id="imgbtn_cat_move" runat="server" AlternateText="이동" /></td></tr>
 </table>

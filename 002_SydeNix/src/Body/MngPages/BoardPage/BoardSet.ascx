@@ -10,11 +10,11 @@ function EndDataRemoveWinOpen(sBoardNo) { window.open("../MngPages/CommonPage/En
 <tr><td>게시판 번호</td><td><%= Server.HtmlEncode(gBoardNo) %></td></tr>
 <tr><td>게시판 이름</td><td><asp:TextBox id="otxt_board_name" runat="server" MaxLength="50" /></td></tr>
 <tr><td>그룹 설정</td><td><asp:CheckBox id="xchk_grouplevel_use" runat="server" Text="그룹의 게시판 기본 설정 사용" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_basicset_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_basicset_save" runat="server" AlternateText="저장" /></td></tr>
 </table>
 <br>
 <table>
-<tr><td>다른 그룹으로 이동</td><td><asp:DropDownList id="ddlGroupList" runat="server" /> <asp:ImageButton id="imgBtnBoardTrans" runat="server" ImageUrl="/blank.gif" AlternateText="그룹 이동" /></td></tr>
+<tr><td>다른 그룹으로 이동</td><td><asp:DropDownList id="ddlGroupList" runat="server" /> <asp:ImageButton id="imgBtnBoardTrans" runat="server" AlternateText="그룹 이동" /></td></tr>
 </table>
 <br>
 <a href="javascript:EndDataRemoveWinOpen('<%= Server.UrlEncode(gBoardNo) %>');">만료된 글 삭제</a> |

@@ -12,5 +12,5 @@
 	<asp:DropDownList id="ddl_board_list" runat="server" />
 	<asp:DropDownList id="ddl_cfg_xml" runat="server" />
 </td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_create" runat="server" ImageUrl="/blank.gif" AlternateText="게시판 생성" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_create" runat="server" AlternateText="게시판 생성" /></td></tr>
 </table>

@@ -67,5 +67,5 @@ function Do_ListImg_Default(oChk, sWidthId, sHeightId) {
 		<asp:ListItem Value="0" Selected="True">그래프</asp:ListItem>
 		<asp:ListItem Value="1">텍스트</asp:ListItem>
 	</asp:RadioButtonList></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_basicset_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_basicset_save" runat="server" AlternateText="저장" /></td></tr>
 </table>

@@ -20,6 +20,6 @@
 <table>
 <tr><td>그룹 코드</td><td><asp:TextBox id="txt_group_code" runat="server" Columns="5" ReadOnly="true" /></td></tr>
 <tr><td>그룹 이름</td><td><asp:TextBox id="txt_group_name" runat="server" MaxLength="50" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="ibtn_group_add" runat="server" ImageUrl="/blank.gif" AlternateText="그룹 추가" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="ibtn_group_add" runat="server" AlternateText="그룹 추가" /></td></tr>
 </table>
 </asp:PlaceHolder>

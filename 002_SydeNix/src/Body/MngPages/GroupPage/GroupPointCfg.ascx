@@ -6,7 +6,7 @@
 <tr><td>글 쓰기 포인트</td><td><asp:TextBox id="ntxt_write_point" runat="server" Columns="6" /></td></tr>
 <tr><td>코멘트 쓰기 포인트</td><td><asp:TextBox id="ntxt_cmmt_write_point" runat="server" Columns="6" /></td></tr>
 <tr><td>답글 쓰기 포인트</td><td><asp:TextBox id="ntxt_reply_write_point" runat="server" Columns="6" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_save" runat="server" AlternateText="저장" /></td></tr>
 </table>
 <%-- chk_inherit_point: declared in code, not a column of the loaded row; kept out of the top-level control scan --%>
 <asp:PlaceHolder id="plh_unused" runat="server" Visible="false"><asp:CheckBox id="chk_inherit_point" runat="server" /></asp:PlaceHolder>

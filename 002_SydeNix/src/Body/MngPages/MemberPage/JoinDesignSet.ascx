@@ -25,7 +25,7 @@
 	<asp:Literal id="xltr_tail_type" runat="server" /><br>
 	<asp:TextBox id="txt_jointail_cont" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /></td></tr>
 <tr><td colspan="2">
-	<asp:ImageButton id="imbbtn_design_preview" runat="server" ImageUrl="/blank.gif" AlternateText="미리 보기" />
-	<asp:ImageButton id="imgbtn_design_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" />
+	<asp:ImageButton id="imbbtn_design_preview" runat="server" AlternateText="미리 보기" />
+	<asp:ImageButton id="imgbtn_design_save" runat="server" AlternateText="저장" />
 </td></tr>
 </table>

@@ -36,5 +36,5 @@ function MailPreviewForm() {
 <tr><td>본문</td><td><asp:TextBox id="txt_mail_body" runat="server" TextMode="MultiLine" Rows="12" Columns="60" /><br>
 	<asp:HyperLink id="hyp_get_rplstr" runat="server" Text="치환 문자열 넣기" /> |
 	<asp:HyperLink id="hyp_pre_view" runat="server" NavigateUrl="javascript:MailPreviewForm();" Text="저장된 메일 미리 보기" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_mailling_save" runat="server" ImageUrl="/blank.gif" AlternateText="메일 추가" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_mailling_save" runat="server" AlternateText="메일 추가" /></td></tr>
 </table>

@@ -40,5 +40,5 @@ function PassFindExamInput() {
 <tr><td>가입 포인트</td><td><asp:TextBox id="ntxt_join_point" runat="server" Columns="5" /> 점</td></tr>
 <tr><td>로그인 포인트</td><td><asp:TextBox id="ntxt_login_point" runat="server" Columns="5" /> 점</td></tr>
 <tr><td>가입 취소 버튼 스크립트</td><td><asp:TextBox id="txt_cancel_script" runat="server" Columns="50" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_joinform_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" /></td></tr>
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_joinform_save" runat="server" AlternateText="저장" /></td></tr>
 </table>

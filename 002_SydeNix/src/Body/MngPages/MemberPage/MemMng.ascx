@@ -43,7 +43,7 @@ function CheckAllMem() {
 <tr><td>가입</td><td>최근 <asp:TextBox id="txt_join_time" runat="server" Columns="4" /> 일 이내</td>
 	<td>미방문</td><td><asp:TextBox id="txt_lastvisit_time" runat="server" Columns="4" /> 일 이상</td></tr>
 <tr><td>페이지당</td><td><asp:TextBox id="txt_page_cnt" runat="server" Columns="4" /> 명 (0: 전체)</td>
-	<td colspan="2"><asp:ImageButton id="imgbtn_search_on" runat="server" ImageUrl="/blank.gif" AlternateText="검색" /></td></tr>
+	<td colspan="2"><asp:ImageButton id="imgbtn_search_on" runat="server" AlternateText="검색" /></td></tr>
 </table>
 <p>검색 결과: <asp:Literal id="ltr_search_cnt" runat="server" Text="0" /> 명
 <asp:CheckBox id="chk_mem" runat="server" Text="전체 선택" onclick="CheckAllMem();" /></p>
@@ -63,24 +63,24 @@ function CheckAllMem() {
 <input type="hidden" id="hid_chk_ctrl_names" runat="server">
 <table>
 <tr><td>선택 회원</td><td>
-	<asp:ImageButton id="imgbtn_enable_true" runat="server" ImageUrl="/blank.gif" AlternateText="승인" Visible="false" />
-	<asp:ImageButton id="imgbtn_enable_false" runat="server" ImageUrl="/blank.gif" AlternateText="승인 취소" Visible="false" />
-	<asp:ImageButton id="imgbtn_del_mem" runat="server" ImageUrl="/blank.gif" AlternateText="회원 삭제" Visible="false" OnClientClick="return confirm('선택한 회원을 삭제하시겠습니까?');" />
-	<asp:ImageButton id="imgbtn_chg_lvl" runat="server" ImageUrl="/blank.gif" AlternateText="레벨 변경" Visible="false" />
+	<asp:ImageButton id="imgbtn_enable_true" runat="server" AlternateText="승인" Visible="false" />
+	<asp:ImageButton id="imgbtn_enable_false" runat="server" AlternateText="승인 취소" Visible="false" />
+	<asp:ImageButton id="imgbtn_del_mem" runat="server" AlternateText="회원 삭제" Visible="false" OnClientClick="return confirm('선택한 회원을 삭제하시겠습니까?');" />
+	<asp:ImageButton id="imgbtn_chg_lvl" runat="server" AlternateText="레벨 변경" Visible="false" />
 </td></tr>
 <tr><td>메일 발송</td><td>
 	<asp:DropDownList id="ddl_mailling_list" runat="server" Visible="false" />
-	<asp:ImageButton id="imgbtn_mail_preview" runat="server" ImageUrl="/blank.gif" AlternateText="미리 보기" Visible="false" />
+	<asp:ImageButton id="imgbtn_mail_preview" runat="server" AlternateText="미리 보기" Visible="false" />
 	<asp:CheckBox id="chk_inc_mailling" runat="server" Text="수신 거부 회원 포함" Visible="false" />
-	<asp:ImageButton id="imgbtn_mail_send_sel" runat="server" ImageUrl="/blank.gif" AlternateText="선택 회원 발송" Visible="false" />
-	<asp:ImageButton id="imgbtn_mail_send_search" runat="server" ImageUrl="/blank.gif" AlternateText="검색 회원 발송" Visible="false" />
-	<asp:ImageButton id="imgbtn_mail_send_all" runat="server" ImageUrl="/blank.gif" AlternateText="전체 회원 발송" Visible="false" />
+	<asp:ImageButton id="imgbtn_mail_send_sel" runat="server" AlternateText="선택 회원 발송" Visible="false" />
+	<asp:ImageButton id="imgbtn_mail_send_search" runat="server" AlternateText="검색 회원 발송" Visible="false" />
+	<asp:ImageButton id="imgbtn_mail_send_all" runat="server" AlternateText="전체 회원 발송" Visible="false" />
 </td></tr>
 <tr><td>CSV 저장</td><td>
 	<asp:DropDownList id="ddl_csv_file" runat="server" Visible="false">
 		<asp:ListItem Value="1">선택 회원</asp:ListItem><asp:ListItem Value="2">검색 회원</asp:ListItem><asp:ListItem Value="3">전체 회원</asp:ListItem>
 	</asp:DropDownList>
 	<asp:CheckBox id="chk_public_info" runat="server" Text="공개 정보만" Visible="false" />
-	<asp:ImageButton id="imgbtn_csv_save" runat="server" ImageUrl="/blank.gif" AlternateText="CSV 저장" Visible="false" />
+	<asp:ImageButton id="imgbtn_csv_save" runat="server" AlternateText="CSV 저장" Visible="false" />
 </td></tr>
 </table>

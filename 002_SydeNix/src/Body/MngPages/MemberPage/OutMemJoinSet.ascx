@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="uc" TagName="MemberPage_MC" Src="MemberPage_MC.ascx" %>
 <uc:MemberPage_MC id="MemberPage_MC1" runat="server" />
 <p>외부 회원 테이블: <asp:DropDownList id="ddl_tar_table" runat="server" />
-<asp:ImageButton id="imgbtn_tar_table" runat="server" ImageUrl="/blank.gif" AlternateText="테이블 선택" /></p>
+<asp:ImageButton id="imgbtn_tar_table" runat="server" AlternateText="테이블 선택" /></p>
 <table border="1">
 <tr><th>연동</th><th>회원 항목</th><th>대상 필드</th><th>구분자(회원)</th><th>구분자(대상)</th></tr>
 <tr><td><asp:CheckBox id="chk_mem_id" runat="server" Checked="true" Enabled="false" /></td><td><asp:Literal id="ltr_mem_id" runat="server" Text="아이디(mem_id) - 매핑 키" /></td><td><asp:DropDownList id="fld_mem_id" runat="server" /></td><td></td><td></td></tr>
@@ -49,4 +49,4 @@
 <tr><th>연동</th><th>추가 항목</th><th>대상 필드</th></tr>
 </table>
 <input type="hidden" id="hid_add_item" runat="server">
-<p><asp:ImageButton id="imgbtn_save" runat="server" ImageUrl="/blank.gif" AlternateText="저장" /></p>
+<p><asp:ImageButton id="imgbtn_save" runat="server" AlternateText="저장" /></p>

@@ -23,7 +23,7 @@ function AdminInfoChk() {
 <tr><td>비밀번호 확인</td><td><asp:TextBox id="txt_mem_pwd_re" runat="server" TextMode="Password" /></td></tr>
 <tr><td>이름</td><td><asp:TextBox id="txt_mem_name" runat="server" /></td></tr>
 <tr><td>이메일</td><td><asp:TextBox id="txt_mem_email" runat="server" /></td></tr>
-<tr><td colspan="2"><asp:ImageButton id="imgbtn_admin_mod" runat="server" ImageUrl="/blank.gif" AlternateText="수정" OnClientClick="return AdminInfoChk();" />
+<tr><td colspan="2"><asp:ImageButton id="imgbtn_admin_mod" runat="server" AlternateText="수정" OnClientClick="return AdminInfoChk();" />
 	<input type="button" value="닫기" onclick="self.close();"></td></tr>
 </table>
 </form>

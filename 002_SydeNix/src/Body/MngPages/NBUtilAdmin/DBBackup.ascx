@@ -9,7 +9,7 @@
 <p>
 백업 파일 (전체 경로) <asp:TextBox id="txt_backup_file" runat="server" Columns="50" />
 <asp:CheckBox id="chk_bkname_addtime" runat="server" Text="파일명에 시간 추가" />
-<asp:ImageButton id="ibtn_backup_start" runat="server" ImageUrl="/blank.gif" AlternateText="백업 시작" OnClientClick="return DBBackupChk();" />
+<asp:ImageButton id="ibtn_backup_start" runat="server" AlternateText="백업 시작" OnClientClick="return DBBackupChk();" />
 </p>
 <script type="text/javascript">
 function DBBackupChk() {

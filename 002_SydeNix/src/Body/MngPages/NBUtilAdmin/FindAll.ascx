@@ -13,7 +13,7 @@
 		<asp:ListItem Value="100">100</asp:ListItem>
 		<asp:ListItem Value="0">전체</asp:ListItem>
 	</asp:DropDownList></td>
-	<td colspan="2"><asp:ImageButton id="imgbtn_start_find" runat="server" ImageUrl="/blank.gif" AlternateText="검색" /></td></tr>
+	<td colspan="2"><asp:ImageButton id="imgbtn_start_find" runat="server" AlternateText="검색" /></td></tr>
 </table>
 <asp:DataGrid id="dFindAll" runat="server" AutoGenerateColumns="false">
 	<Columns>

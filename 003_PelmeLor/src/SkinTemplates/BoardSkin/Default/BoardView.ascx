@@ -50,7 +50,7 @@ function ClipBoardCopy(sId) {
 <table id="HTTblBoardList" runat="server" width="100%" border="1" cellspacing="0" cellpadding="3">
 <tr><td>제목</td><td><asp:Label id="WNLblSubject" runat="server" /></td></tr>
 <tr><td>글쓴이</td><td><asp:Label id="WNLblName" runat="server" /> <asp:Label id="WNLblEmail" runat="server" /></td></tr>
-<tr><td>정보</td><td><asp:Label id="WNLblWriteday" runat="server" /><asp:Label id="WNLblReadCnt" runat="server" /><asp:Label id="WNLblVoteCnt" runat="server" /><asp:Label id="WNLblIpAddress" runat="server" /> <asp:ImageButton id="WBImgVote" runat="server" ImageUrl="/blank.gif" AlternateText="추천" /></td></tr>
+<tr><td>정보</td><td><asp:Label id="WNLblWriteday" runat="server" /><asp:Label id="WNLblReadCnt" runat="server" /><asp:Label id="WNLblVoteCnt" runat="server" /><asp:Label id="WNLblIpAddress" runat="server" /> <asp:ImageButton id="WBImgVote" runat="server" AlternateText="추천" /></td></tr>
 <tr id="HTTrHomepg" runat="server"><td>홈페이지</td><td><asp:Label id="WNLblHomepg" runat="server" /></td></tr>
 <tr id="HTTrLink1" runat="server"><td>링크 1</td><td><asp:Label id="WNLblLink1" runat="server" /></td></tr>
 <tr id="HTTrLink2" runat="server"><td>링크 2</td><td><asp:Label id="WNLblLink2" runat="server" /></td></tr>
@@ -71,7 +71,7 @@ function ClipBoardCopy(sId) {
 <asp:TextBox id="WNTxtCmtPwd" runat="server" TextMode="Password" Columns="12" />
 </td></tr>
 <tr><td><asp:TextBox id="WNTxtCmtContent" runat="server" TextMode="MultiLine" Rows="3" Columns="60" />
-<asp:ImageButton id="WBImgCmtOk" runat="server" ImageUrl="/blank.gif" AlternateText="코멘트 등록" /></td></tr>
+<asp:ImageButton id="WBImgCmtOk" runat="server" AlternateText="코멘트 등록" /></td></tr>
 </table>
 </td></tr>
 <tr><td>

@@ -1,4 +1,8 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="PelmeLor.BoardWrite" %>
+<script runat="server">
+// Mono's multi-line TextBox indents its text by the writer's nesting; render the skin without tabs so the content box holds exactly the stored content.
+protected override void Render(HtmlTextWriter writer) { base.Render(new HtmlTextWriter(writer.InnerWriter, "")); }
+</script>
 <script type="text/javascript">
 function BoardList_Admin(sAdmUrl, sBoardNo) { window.open("Common/AdminMng.aspx?admurl=" + encodeURIComponent(sAdmUrl) + "&bno=" + sBoardNo, "NBAdminMng", "width=400,height=300"); }
 function BoardList_Memobox() { window.open("Common/MemoRcv.aspx", "NBMemoBox", "width=500,height=500,scrollbars=yes"); }
@@ -80,8 +84,8 @@ function NB_FileUpAdd(nCnt) {
 <tr id="HTTrRefLink" runat="server"><td>링크</td><td><asp:TextBox id="WNTxtLink1" runat="server" Columns="50" /><br><asp:TextBox id="WNTxtLink2" runat="server" Columns="50" /></td></tr>
 </table>
 <div>
-<asp:ImageButton id="WBImgSave" runat="server" ImageUrl="/blank.gif" AlternateText="저장" />
-<asp:ImageButton id="WBImgCancel" runat="server" ImageUrl="/blank.gif" AlternateText="취소" />
+<asp:ImageButton id="WBImgSave" runat="server" AlternateText="저장" />
+<asp:ImageButton id="WBImgCancel" runat="server" AlternateText="취소" />
 </div>
 <input type="hidden" id="HidStartUploadDate" runat="server">
 <input type="hidden" id="HidStartDeleteDate" runat="server">

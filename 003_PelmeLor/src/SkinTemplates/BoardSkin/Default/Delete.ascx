@@ -11,7 +11,7 @@ function NB_DeleteOk() {
 <tr><td colspan="2">글을 삭제하려면 비밀번호를 입력해 주세요.</td></tr>
 <tr><td>비밀번호</td><td><asp:TextBox id="txt_pwd" runat="server" TextMode="Password" /></td></tr>
 <tr><td colspan="2">
-<asp:ImageButton id="btn_del_ok" runat="server" ImageUrl="/blank.gif" AlternateText="삭제" />
+<asp:ImageButton id="btn_del_ok" runat="server" AlternateText="삭제" />
 <asp:HyperLink id="lnk_delete_cancel" runat="server" Text="취소" />
 </td></tr>
 </table>

@@ -94,6 +94,6 @@ function NB_MemPicChk(oFile) {
 <input type="hidden" id="HNHidMemPicValidChk" runat="server">
 <input type="hidden" id="hid_add_ctrl" runat="server">
 <div>
-<asp:ImageButton id="WBBtnSave" runat="server" ImageUrl="/blank.gif" AlternateText="가입" />
-<asp:ImageButton id="WBBtnClose" runat="server" ImageUrl="/blank.gif" AlternateText="취소" />
+<asp:ImageButton id="WBBtnSave" runat="server" AlternateText="가입" />
+<asp:ImageButton id="WBBtnClose" runat="server" AlternateText="취소" />
 </div>

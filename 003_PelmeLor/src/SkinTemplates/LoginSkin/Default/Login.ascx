@@ -14,7 +14,7 @@ function NB_PassFind() { window.open("Common/passfind.aspx", "NBPassFind", "widt
 <tr><td>비밀번호</td><td><asp:TextBox id="WNTxtPwd" runat="server" TextMode="Password" /></td></tr>
 <tr><td colspan="2"><asp:CheckBox id="WNChkIDSave" runat="server" Text="아이디 저장" /></td></tr>
 <tr><td colspan="2">
-<asp:ImageButton id="WBImgLoginOk" runat="server" ImageUrl="/blank.gif" AlternateText="로그인" />
+<asp:ImageButton id="WBImgLoginOk" runat="server" AlternateText="로그인" />
 <asp:HyperLink id="lnk_login_cancel" runat="server" Text="취소" />
 <a href="<%= MemJoinLink %>">회원가입</a>
 <asp:Label id="lbl_passfind" runat="server"><a href="javascript:NB_PassFind();">비밀번호 찾기</a></asp:Label>
