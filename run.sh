@@ -56,6 +56,8 @@ events {}
 http {
 	access_log $RUN/logs/access.log;
 	client_max_body_size 50m;
+	# Mono names no charset in Content-Type; every page of the site is UTF-8.
+	charset utf-8;
 	client_body_temp_path $RUN/tmp;
 	fastcgi_temp_path $RUN/tmp;
 	server {

@@ -19,7 +19,7 @@ public class BehindLicenceTests
             await sender.Post(new() { ["txtSendTarID"] = to, ["txtSendMsgTitle"] = "팝업 제목", ["txtSendMsgCont"] = "팝업 내용" }, "btnMemoSend");
 
             var receiver = await Members.Login(bno, to, "pw1234");
-            await receiver.Get($"/PelmeLor/BehindLicenceTest.aspx?bno={bno}&cut=10.0.0.*");
+            await receiver.Get($"/PelmeLor/BehindLicenceTest.aspx?bno={bno}&cut=192.168.100.*");
             Assert.Contains($"memo:True|<b>{from}</b>님이 보낸 쪽지|제목 : 팝업 제목<br><br>팝업 내용<br>", receiver.Html);
             Assert.Contains("blocked:False", receiver.Html);
             await receiver.Get($"/PelmeLor/BehindLicenceTest.aspx?bno={bno}&cut=10.0.0.1;127.0.0.*");

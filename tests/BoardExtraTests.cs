@@ -64,6 +64,9 @@ public class BoardExtraTests
         await Posts.WriteAsGuest("001001", "요약 " + word, "본문");
         await web.Get("/PelmeLor/NBBoardSumPlace.aspx");
         Assert.Contains("요약 " + word, web.Html);
+        Assert.Equal("utf-8", (await new HttpClient().GetAsync(web.Url)).Content.Headers.ContentType.CharSet);
+        await web.Get(System.Net.WebUtility.HtmlDecode(Regex.Match(web.Html, "href=\"(NBBoardPlace.aspx\\?[^\"]*)\"").Groups[1].Value));
+        Assert.Contains("본문", web.Html);
         await Posts.WriteAsGuest(bno, "홍길동 글", "본문", more: new() { ["WNTxtName"] = "홍길동" });
         await web.Get("/PelmeLor/NBGlobalSumPlace.aspx");
         Assert.Contains("홍길동 글", web.Html);
@@ -98,7 +101,8 @@ public class BoardExtraTests
         Assert.Equal(0, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
 
         await boardAdmin.Get($"/PelmeLor/Common/AdminMng.aspx?bno={bno}&admurl=/sydenix/Default.aspx");
-        Assert.Contains("WNIMGBtnAdminAccess", boardAdmin.Html);
+        await boardAdmin.Post(null, "WNIMGBtnAdminAccess");
+        Assert.Contains("window.open('/sydenix/Default.aspx');", boardAdmin.Html);
     }
 
     [Fact]
@@ -115,6 +119,8 @@ public class BoardExtraTests
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
         await Posts.WithFiles(member, "노래", "들어요", "봄노래|가수", ("song.mp3", new byte[] { 0xFF, 0xFB, 0x90 }));
         int idx = Posts.Idx(bno, "노래");
+        await member.Get($"/PelmeLor/Board.aspx?bno={bno}");
+        Assert.Contains(", true);\">랜덤듣기</a>", member.Html);
         await web.Get($"/PelmeLor/PelmeLorPlayer.aspx?bno={bno}&mfile={idx}%230");
         Assert.Contains($"value=\"{idx}|0|song.mp3\"", web.Html);
         Assert.Contains("value=\"봄노래\"", web.Html);

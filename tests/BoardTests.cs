@@ -66,7 +66,7 @@ public class BoardTests
 
         int idx = Posts.Idx(bno, "첨부 글");
         await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=MODIFY&idxno={idx}");
-        Assert.Matches("<textarea [^>]*WNTxtContent[^>]*>\r?\n?첨부 내용</textarea>", member.Html);
+        Assert.Contains("\n첨부 내용</textarea>", member.Html);
         await Posts.WithFiles(member, "고친 첨부 글", "고친 내용", "", ("new.bin", new byte[] { 7, 7 }));
         Assert.Equal("고친 첨부 글", Site.Scalar(Site.DbName, $"SELECT subject FROM NB_BoardData_{bno} WHERE idx_no = {idx}"));
         Assert.Equal("new", Site.Scalar(Site.DbName, $"SELECT file_name FROM NB_FileData_{bno} WHERE idx_no = {idx} AND fidx_no = 0"));
@@ -203,7 +203,8 @@ public class BoardTests
         await Posts.WriteAsGuest(bno, "보일 글", "보일 내용");
         int idx = Posts.Idx(bno, "보일 글");
         var web = new WebForm();
-        await web.Get("/PelmeLor/NBDocPrint.aspx?ids=NBUC_WNLblContent");
+        await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=VIEW&idxno={idx}");
+        await web.Get(Regex.Match(web.Html, "href=\"(NBDocPrint.aspx[^\"]*)\"").Groups[1].Value);
         Assert.Contains("\"NBUC_WNLblContent\"", web.Html);
         await web.Get($"/PelmeLor/BoardPreview.aspx?bno={bno}&mode=LIST");
         Assert.Equal("보일 글", Subjects(web.Html).Single());

@@ -2829,7 +2829,7 @@ namespace BoardLib {
                         foreach (string sIP in arrChkIP) {
                             nIdx = sIP.IndexOf("*");
                             if (nIdx > -1) {
-                                if (strHostIP.Substring(0, nIdx).CompareTo(sIP.Substring(0, nIdx)) == 0) {
+                                if (strHostIP.StartsWith(sIP.Substring(0, nIdx), StringComparison.Ordinal)) {
                                     bRtnVal = true;
                                     break;
                                 }

@@ -235,9 +235,9 @@ namespace PelmeLor
 
 			if( NBUtil.isUseChk(mBoardCfg.bnc_musicboard_use) )
 			{
-				// Both listen links build the same script call with a final argument of false.
+				// The last argument asks the player for random order.
 				if( lnk_MuSelListen != null ) lnk_MuSelListen.NavigateUrl = "javascript:NBMusicPlayer(escape('" + mBoardCfg.bnc_musicplayer_skin + "'), '" + mPageQryInfo.sBoardNo + "', false);";
-				if( lnk_MuRndListen != null ) lnk_MuRndListen.NavigateUrl = "javascript:NBMusicPlayer(escape('" + mBoardCfg.bnc_musicplayer_skin + "'), '" + mPageQryInfo.sBoardNo + "', false);";
+				if( lnk_MuRndListen != null ) lnk_MuRndListen.NavigateUrl = "javascript:NBMusicPlayer(escape('" + mBoardCfg.bnc_musicplayer_skin + "'), '" + mPageQryInfo.sBoardNo + "', true);";
 			}
 
 

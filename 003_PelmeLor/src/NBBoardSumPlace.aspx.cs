@@ -19,7 +19,7 @@ namespace PelmeLor
 			// Set in Page_Load, which runs before BoardSum1's own Load. The more link is relative
 			// to the current folder, while the skin and icon paths are rooted at /PelmeLor.
 			BoardSum1.gBoardNo = "001001";
-			BoardSum1.gMoreLink = "BoardRead.aspx";
+			BoardSum1.gMoreLink = "NBBoardPlace.aspx";
 			BoardSum1.gSkinPath = "/PelmeLor/SkinTemplates/BoardSumSkin/Skin1/SumSkin.htm";
 			BoardSum1.gTitleName = "요약 게시판";
 			BoardSum1.gNewIcon = "/PelmeLor/SkinTemplates/BoardSumSkin/Skin1/Images/ico_new.gif";

@@ -127,14 +127,15 @@ namespace PelmeLor.Common
 		/// <summary>
 		/// Absolute URLs pass only with the http or https scheme. Anything else must be a
 		/// well-formed relative URL or contain no colon, and null fails. For example,
-		/// "javascript:x" is rejected and "admin/main.aspx" passes.
+		/// "javascript:x" is rejected and "admin/main.aspx" passes. A rooted path such as
+		/// "/sydenix/Default.aspx" is relative, though Mono reads it as an absolute file:// address.
 		/// </summary>
 		private static bool IsOpenableUrl(string url)
 		{
 			if (url == null)
 				return false;
 			Uri uri;
-			if (Uri.TryCreate(url.Trim(), UriKind.Absolute, out uri))
+			if ((!url.Trim().StartsWith("/") || url.Trim().StartsWith("//")) && Uri.TryCreate(url.Trim(), UriKind.Absolute, out uri))
 				return uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps;
 			return Uri.IsWellFormedUriString(url.Trim(), UriKind.Relative) || url.Trim().IndexOf(':') < 0;
 		}		

@@ -29,6 +29,7 @@ function NBMusicPlaySingle(sSkin, sBoardNo, sMFile) { window.open("PelmeLorPlaye
 function NBMusicPlayer(sSkin, sBoardNo, bRnd) {
 	var arr = NB_ChkList("MusicChk_");
 	if (arr.length == 0) { alert("들을 곡을 선택해 주세요."); return; }
+	if (bRnd) for (var i = arr.length - 1; i > 0; i--) { var j = Math.floor(Math.random() * (i + 1)), t = arr[i]; arr[i] = arr[j]; arr[j] = t; }
 	NBMusicPlaySingle(sSkin, sBoardNo, arr.join("#0;") + "#0");
 }
 function NB_DoSearch() {

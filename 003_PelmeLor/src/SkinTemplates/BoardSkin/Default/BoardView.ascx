@@ -1,4 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="PelmeLor.BoardView" %>
+<style type="text/css">.nb_vote_graph { background-color: #5b7fc7; }</style>
 <script type="text/javascript">
 function BoardList_Admin(sAdmUrl, sBoardNo) { window.open("Common/AdminMng.aspx?admurl=" + encodeURIComponent(sAdmUrl) + "&bno=" + sBoardNo, "NBAdminMng", "width=400,height=300"); }
 function BoardList_Memobox() { window.open("Common/MemoRcv.aspx", "NBMemoBox", "width=500,height=500,scrollbars=yes"); }
@@ -80,6 +81,7 @@ function ClipBoardCopy(sId) {
 <asp:HyperLink id="lnk_ReplyBtn" runat="server" Text="답글" />
 <asp:HyperLink id="lnk_ModifyBtn" runat="server" Text="수정" />
 <asp:HyperLink id="lnk_DeleteBtn" runat="server" Text="삭제" />
+<a href="NBDocPrint.aspx?ids=<%= WNLblContent.ClientID %>" onclick="window.open(this.href, 'NBDocPrint', 'width=650,height=500,scrollbars=yes'); return false;">인쇄</a>
 <table id="HTTblPrevCont" runat="server"><tr><td>이전글</td><td id="HTTdPrevCont" runat="server"></td></tr></table>
 <table id="HTTblNextCont" runat="server"><tr id="HTTrNextCont" runat="server"><td>다음글</td><td id="HTTdNextCont" runat="server"></td></tr></table>
 </td></tr>
