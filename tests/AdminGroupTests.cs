@@ -69,10 +69,14 @@ public class AdminGroupTests
         string bno = await NewBoard(web, gno, name), q = $"&bno={bno}&bnm={Uri.EscapeDataString(name)}";
 
         await web.Get(Mng + "?pgc=BoardPage/BoardBasicSet.ascx" + q);
-        await web.Post(new() { ["ntxt_listrow_cnt"] = "17" }, "imgbtn_basicset_save");
+        string[] features = { "memo_use", "rssbtn_use", "category_use", "write_alert", "async_update_use" };
+        var fields = features.ToDictionary(f => "chk_" + f, f => "on");
+        fields["ntxt_listrow_cnt"] = "17";
+        await web.Post(fields, "imgbtn_basicset_save");
         Assert.Equal("수정 완료", web.Alert());
         await web.Get(Mng + "?pgc=BoardPage/BoardBasicSet.ascx" + q);
         Assert.Equal("17", Value(web.Html, "ntxt_listrow_cnt"));
+        Assert.All(features, f => Assert.Matches($"name=\"UserPageControl\\$chk_{f}\" checked", web.Html));
 
         string cat = Mng + "?pgc=BoardPage/BoardCategorySet.ascx" + q;
         await web.Get(cat);
@@ -85,6 +89,12 @@ public class AdminGroupTests
         await web.Post(new() { ["UserPageControl$dGroupList$ctl01$txt_cat_name_edit"] = "공지사항" }, eventTarget: "UserPageControl$dGroupList$ctl01$ctl00");
         await web.Get(cat);
         Assert.Matches("<td>01</td><td>\\s*공지사항", web.Html);
+        var boardAdmin = await Members.Login(bno, "admin", "admin1234");
+        await boardAdmin.Get($"/PelmeLor/Board.aspx?bno={bno}");
+        Assert.Contains(">쪽지함</a>", boardAdmin.Html);
+        Assert.Contains(">RSS</a>", boardAdmin.Html);
+        await boardAdmin.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
+        Assert.Contains(">공지사항</option>", boardAdmin.Html);
         Site.Exec(Site.DbName, $"INSERT INTO NB_BoardData_{bno} (idx_no, ref_no, writer, subject, content, cat_code) VALUES (1, 1, 'w', 's', 'c', '01')");
         await web.Post(new() { ["ddl_src_cat"] = "01", ["ddl_tar_cat"] = "02" }, "imgbtn_cat_move");
         Assert.Equal("02", Site.Scalar(Site.DbName, $"SELECT cat_code FROM NB_BoardData_{bno} WHERE idx_no = 1"));

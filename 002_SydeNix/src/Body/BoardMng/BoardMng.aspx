@@ -3,6 +3,7 @@
 <head>
 <meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 <title>PelmeLor 관리자</title>
+<style type="text/css">.graph_color { background-color: #5b7fc7; height: 10px; } .graph_color2 { background-color: #e0913a; height: 10px; }</style>
 <script type="text/javascript">
 function AdminInfoWinOpen() { window.open("../MngPages/MemberPage/SuperAdminInfo.aspx", "AdminInfo", "width=500,height=400"); }
 </script>

@@ -58,6 +58,7 @@ function Do_ListImg_Default(oChk, sWidthId, sHeightId) {
 <tr><td>로그인 후 이동</td><td><asp:TextBox id="txt_afterlogin_url" runat="server" Columns="40" /></td></tr>
 <tr><td>글 쓰기 후 이동</td><td><asp:TextBox id="txt_afterwrite_url" runat="server" Columns="40" /></td></tr>
 <tr><td>글 수정 후 이동</td><td><asp:TextBox id="txt_afteredit_url" runat="server" Columns="40" /></td></tr>
+<tr><td>기능</td><td><asp:CheckBox id="chk_memo_use" runat="server" Text="쪽지" /> <asp:CheckBox id="chk_rssbtn_use" runat="server" Text="RSS 버튼" /> <asp:CheckBox id="chk_category_use" runat="server" Text="카테고리" /> <asp:CheckBox id="chk_write_alert" runat="server" Text="새 글 알림 메일" /> <asp:CheckBox id="chk_async_update_use" runat="server" Text="등록 예약" /></td></tr>
 <tr><td>음악 게시판</td><td><asp:CheckBox id="chk_musicboard_use" runat="server" Text="사용" /> 스킨 <asp:DropDownList id="ddl_musicplayer_skin" runat="server" /></td></tr>
 <tr><td>투표 게시판</td><td><asp:CheckBox id="chk_voteboard_use" runat="server" Text="사용" />
 	재투표 제한 <asp:TextBox id="ntxt_revote_limit" runat="server" Columns="4" />

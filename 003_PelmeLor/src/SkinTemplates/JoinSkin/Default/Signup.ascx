@@ -7,6 +7,28 @@ function NB_Join_Validation() {
 	if (NB_Val("<%= WNTxtLoginPwd.ClientID %>") != NB_Val("<%= WNTxtPwdConfirm.ClientID %>")) { alert("비밀번호 확인이 일치하지 않습니다."); return false; }
 	if (NB_Val("<%= WNTxtMbName.ClientID %>") == "") { alert("이름을 입력해 주세요."); return false; }
 	if (!/^[^@\s]+@[^@\s]+\.[A-Za-z]{2,5}$/.test(NB_Val("<%= WNTxtEmail.ClientID %>"))) { alert("이메일 주소를 정확히 입력해 주세요."); return false; }
+	// A field the join form sets as required ("4" in its HNHid...Use) is refused when empty.
+	var aReq = [
+		["<%= HNHidNicknameUse.ClientID %>", "닉네임", "<%= WNTxtNickname.ClientID %>"],
+		["<%= HNHidMessengerUse.ClientID %>", "메신저", "<%= WNDdlMessengerType.ClientID %>", "<%= WNTxtMessengerId.ClientID %>"],
+		["<%= HNHidHomepgUse.ClientID %>", "홈페이지", "<%= WNTxtHomepg.ClientID %>"],
+		["<%= HNHidJuminUse.ClientID %>", "주민등록번호", "<%= WNTxtJumnNo1.ClientID %>", "<%= WNTxtJumnNo2.ClientID %>"],
+		["<%= HNHidBirthdayUse.ClientID %>", "생일", "<%= WNTxtBirthDate_Year.ClientID %>", "<%= WNTxtBirthDate_Month.ClientID %>", "<%= WNTxtBirthDate_Day.ClientID %>"],
+		["<%= HNHidMobileTelUse.ClientID %>", "휴대전화", "<%= WNTxtMobileTel.ClientID %>"],
+		["<%= HNHidHomeTelUse.ClientID %>", "집 전화", "<%= WNTxtHomeTel.ClientID %>"],
+		["<%= HNHidWorkTelUse.ClientID %>", "직장 전화", "<%= WNTxtWorkTel.ClientID %>"],
+		["<%= HNHidHomeZipUse.ClientID %>", "집 우편번호", "<%= WNTxtHomeZipNo1.ClientID %>", "<%= WNTxtHomeZipNo2.ClientID %>"],
+		["<%= HNHidHomeAddrUse.ClientID %>", "집 주소", "<%= WNTxtHomeAddrDong.ClientID %>"],
+		["<%= HNHidWorkZipUse.ClientID %>", "직장 우편번호", "<%= WNTxtWorkZipNo1.ClientID %>", "<%= WNTxtWorkZipNo2.ClientID %>"],
+		["<%= HNHidWorkAddrUse.ClientID %>", "직장 주소", "<%= WNTxtWorkAddrDong.ClientID %>"],
+		["<%= HNHidMemPicUse.ClientID %>", "회원 사진", "<%= WNFileMemPic.ClientID %>"]
+	];
+	for (var i = 0; i < aReq.length; i++) {
+		if (NB_Val(aReq[i][0]) != "4") continue;
+		for (var j = 2; j < aReq[i].length; j++) {
+			if (NB_Val(aReq[i][j]) == "") { alert(aReq[i][1] + " 항목을 입력해 주세요."); return false; }
+		}
+	}
 	return true;
 }
 function NB_ZipOpen(sMode) { window.open("Common/ZipSearch.aspx?mode=" + sMode, "NBZipSearch", "width=450,height=400,scrollbars=yes"); }
