@@ -197,6 +197,8 @@ public class AdminGroupTests
         Assert.DoesNotContain("imgbtn_create", admin.Html);
 
         await web.Get($"{Mng}?pgc=GroupPage/GroupAdminInfo.ascx&gno={gno}");
+        await web.Post(new() { ["btn_del_admin"] = "x" });
+        Assert.Equal("삭제할 관리자를 선택해 주세요.", web.Alert());
         await web.Post(new() { [$"UserPageControl$ga_{gno}"] = $"ga_{gno}_{guestNo}", ["btn_del_admin"] = "x" });
         await web.Get($"{Mng}?pgc=GroupPage/GroupAdminInfo.ascx&gno={gno}");
         Assert.DoesNotContain(id + "(", web.Html);

@@ -42,6 +42,9 @@ public class AdminMemberTests
         await web.Get("/sydenix/Body/MngPages/MemberPage/" + popup);
         await web.Post(new() { ["hid_guest_nos"] = guestNo + "|", ["ddl_level"] = "05", ["btn_level_save"] = "x" });
         Assert.Equal("05", Site.Scalar(Site.DbName, $"SELECT level_code FROM NB_MemberData WHERE guest_no = '{guestNo}'"));
+        await web.Get(Pages + "MemDetail.aspx?gno=" + guestNo);
+        Assert.Matches("<td>level_code</td><td>05</td>", web.Html);
+        Assert.DoesNotContain("mem_pwd", web.Html);
         await web.Get(back);
         await web.Post(new() { ["txt_mem_id"] = prefix, ["txt_page_cnt"] = "2" }, "imgbtn_search_on");
 

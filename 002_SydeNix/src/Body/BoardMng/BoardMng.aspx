@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="SydeNix.Body.BoardMng.BoardMng" %>
+<%@ Page Language="C#" AutoEventWireup="false" EnableEventValidation="false" Inherits="SydeNix.Body.BoardMng.BoardMng" %>
 <html>
 <head>
 <meta http-equiv="Content-Type" content="text/html; charset=utf-8">
@@ -21,7 +21,7 @@ function AdminInfoWinOpen() { window.open("../MngPages/MemberPage/SuperAdminInfo
 	<asp:HyperLink id="hyp_mem_mng" runat="server" Text="회원 관리" /> |
 	<asp:HyperLink id="hyp_group_add" runat="server" NavigateUrl="BoardMng.aspx?pgc=GroupPage/GroupMng.ascx" Text="그룹 관리" /> |
 	<asp:HyperLink id="hyp_board_create" runat="server" NavigateUrl="BoardMng.aspx?pgc=GroupPage/BoardCreate.ascx" Text="게시판 생성" /> |
-	<asp:HyperLink id="hyp_level_mng" runat="server" Text="레벨 관리" /> |
+	<asp:HyperLink id="hyp_level_mng" runat="server" NavigateUrl="BoardMng.aspx?pgc=GroupPage/GroupMng.ascx" Text="레벨 관리" /> |
 	<asp:HyperLink id="hyp_db_backup" runat="server" NavigateUrl="BoardMng.aspx?pgc=NBUtilAdmin/DBBackup.ascx" Text="DB 백업" /> |
 	<asp:HyperLink id="hyp_db_state" runat="server" NavigateUrl="BoardMng.aspx?pgc=NBUtilAdmin/DBState.ascx" Text="DB 상태" /> |
 	<asp:HyperLink id="hyp_file_arrange" runat="server" NavigateUrl="BoardMng.aspx?pgc=NBUtilAdmin/FileArrange.ascx" Text="첨부파일 정리" /> |

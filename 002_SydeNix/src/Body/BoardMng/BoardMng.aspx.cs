@@ -155,7 +155,7 @@ namespace SydeNix.Body.BoardMng
 
 			string sPath = hid_group_url.Value; 
 			if(NBUtil.StrEmptyChk(sPath)) {
-				sRetUrl = "GroupPage/GroupBoardState.ascx";
+				sRetUrl = "GroupPage/GroupBoardCfg.ascx";
 			} 
 			else 
 			{

@@ -8,7 +8,7 @@
 <asp:HyperLink id="hyp_outmem_join" runat="server" Text="외부회원 연동 설정" /> |
 <asp:HyperLink id="hyp_outmem_input" runat="server" Text="외부회원 가져오기" /> |
 <asp:HyperLink id="hyp_mailling_list" runat="server" Text="메일링 리스트" /> |
-<asp:HyperLink id="hyp_user_level" runat="server" Text="가입 레벨" /> |
 <asp:HyperLink id="hyp_point_cfg" runat="server" Text="포인트 설정" />
+<asp:HyperLink id="hyp_user_level" runat="server" Visible="false" />
 </div>
 <hr>
