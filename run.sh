@@ -56,8 +56,9 @@ events {}
 http {
 	access_log $RUN/logs/access.log;
 	client_max_body_size 50m;
-	# Mono names no charset in Content-Type; every page of the site is UTF-8.
+	# Mono names no charset in Content-Type; every page of the site is UTF-8 (the RSS names its own).
 	charset utf-8;
+	charset_types text/html;
 	client_body_temp_path $RUN/tmp;
 	fastcgi_temp_path $RUN/tmp;
 	server {
