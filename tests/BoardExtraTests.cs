@@ -125,7 +125,9 @@ public class BoardExtraTests
         Assert.Contains($"value=\"{idx}|0|song.mp3\"", web.Html);
         Assert.Contains("value=\"봄노래\"", web.Html);
         await web.Get("/PelmeLor/PelmeLorPlayList.aspx");
-        await web.Post(new() { ["hidBoardNo"] = bno, ["hidSongFile"] = $"{idx}|0|song.mp3", ["hidSongName"] = "봄노래", ["hidSinger"] = "가수", ["hidMusicIdx"] = "0", ["hidPlayIdx"] = "0" });
-        Assert.Contains("봄노래", web.Html);
+        // 랜덤듣기: the player posts its files in the order it plays them, and hidMusicIdx names each row's song.
+        await web.Post(new() { ["hidBoardNo"] = bno, ["hidSongFile"] = $"{idx + 1}|0|b.mp3;{idx}|0|song.mp3", ["hidSongName"] = "봄노래;여름노래",
+            ["hidSinger"] = "가수;", ["hidMusicIdx"] = "1;0", ["hidPlayIdx"] = "1" });
+        Assert.Matches("&nbsp;&nbsp;&nbsp;여름노래 - .*어떤 가수.*PlayMusic\\('0'\\)[\\s\\S]*♬.*봄노래 - .*가수.*PlayMusic\\('1'\\)", web.Html);
     }
 }

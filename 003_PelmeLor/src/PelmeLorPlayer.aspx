@@ -21,10 +21,16 @@ function PlayerInit() {
 	arrSongFiles = sFiles.split(";");
 	var arrIdx = [];
 	for (var i = 0; i < arrSongFiles.length; i++) { arrIdx.push(i); }
+	// 랜덤듣기: 재생 순서를 섞는다. 목록은 hidMusicIdx 로 곡 이름과 가수를 찾는다.
+	if (/[?&]rnd=1(&|$)/.test(location.search)) {
+		for (var i = arrIdx.length - 1; i > 0; i--) { var j = Math.floor(Math.random() * (i + 1)), t = arrIdx[i]; arrIdx[i] = arrIdx[j]; arrIdx[j] = t; }
+	}
+	var arrOrgFiles = arrSongFiles;
+	arrSongFiles = arrIdx.map(function (n) { return arrOrgFiles[n]; });
 
 	var f = document.frmPlayList;
 	f.hidBoardNo.value = HidVal("HNHidBoardNo");
-	f.hidSongFile.value = sFiles;
+	f.hidSongFile.value = arrSongFiles.join(";");
 	f.hidSongName.value = HidVal("HNHidSongName");
 	f.hidSinger.value = HidVal("HNHidSinger");
 	f.hidMusicIdx.value = arrIdx.join(";");

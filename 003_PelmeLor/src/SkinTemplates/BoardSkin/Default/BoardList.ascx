@@ -25,12 +25,11 @@ function NB_MusicChkAll(bChk) {
 	var els = document.getElementsByTagName("input");
 	for (var i = 0; i < els.length; i++) { if (els[i].type == "checkbox" && els[i].name.indexOf("MusicChk_") == 0) els[i].checked = bChk; }
 }
-function NBMusicPlaySingle(sSkin, sBoardNo, sMFile) { window.open("PelmeLorPlayer.aspx?bno=" + sBoardNo + "&mfile=" + encodeURIComponent(sMFile) + "&skin=" + sSkin, "NBPlayer", "width=400,height=300"); }
+function NBMusicPlaySingle(sSkin, sBoardNo, sMFile, bRnd) { window.open("PelmeLorPlayer.aspx?bno=" + sBoardNo + "&mfile=" + encodeURIComponent(sMFile) + "&skin=" + sSkin + (bRnd ? "&rnd=1" : ""), "NBPlayer", "width=400,height=300"); }
 function NBMusicPlayer(sSkin, sBoardNo, bRnd) {
 	var arr = NB_ChkList("MusicChk_");
 	if (arr.length == 0) { alert("들을 곡을 선택해 주세요."); return; }
-	if (bRnd) for (var i = arr.length - 1; i > 0; i--) { var j = Math.floor(Math.random() * (i + 1)), t = arr[i]; arr[i] = arr[j]; arr[j] = t; }
-	NBMusicPlaySingle(sSkin, sBoardNo, arr.join("#0;") + "#0");
+	NBMusicPlaySingle(sSkin, sBoardNo, arr.join("#0;") + "#0", bRnd);
 }
 function NB_DoSearch() {
 	var sUrl = "<%= System.Web.HttpUtility.JavaScriptStringEncode(NB_SearchUrl) %>";
