@@ -912,7 +912,7 @@ namespace BoardLib
 				strWriter.WriteLine("SELECT TOP 1 @tar_item_code = add_item_code, @tar_priority = priority FROM NB_AddMemberDataCfg WHERE priority > @src_priority ORDER BY priority ASC");
 			}
 			
-			strWriter.WriteLine("UPDATE NB_AddMemberDataCfg SET priority = @tar_priority WHERE add_item_code = '" + sAddItemCode + "'");
+			strWriter.WriteLine("UPDATE NB_AddMemberDataCfg SET priority = @tar_priority WHERE add_item_code = '" + sAddItemCode + "' AND @tar_priority IS NOT NULL");
 			strWriter.WriteLine("UPDATE NB_AddMemberDataCfg SET priority = @src_priority WHERE add_item_code = @tar_item_code");
 			return strWriter.ToString();
 		}
@@ -1015,7 +1015,7 @@ namespace BoardLib
 				strWriter.WriteLine("SELECT TOP 1 @tar_lvl_code = level_code, @tar_priority = priority FROM NB_UserAllowLevel WHERE priority > @src_priority ORDER BY priority ASC");
 			}
 			
-			strWriter.WriteLine("UPDATE NB_UserAllowLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "'");
+			strWriter.WriteLine("UPDATE NB_UserAllowLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "' AND @tar_priority IS NOT NULL");
 			strWriter.WriteLine("UPDATE NB_UserAllowLevel SET priority = @src_priority WHERE level_code = @tar_lvl_code");
 			return strWriter.ToString();
 		}
@@ -1210,7 +1210,7 @@ namespace BoardLib
 				strWriter.WriteLine("SELECT TOP 1 @tar_lvl_code = level_code, @tar_priority = priority FROM NB_BoardUserLevel WHERE priority > @src_priority AND board_no = '" + sBoardNo + "' ORDER BY priority ASC");
 			}
 
-			strWriter.WriteLine("UPDATE NB_BoardUserLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "' AND board_no = '" + sBoardNo + "'");
+			strWriter.WriteLine("UPDATE NB_BoardUserLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "' AND board_no = '" + sBoardNo + "' AND @tar_priority IS NOT NULL");
 			strWriter.WriteLine("UPDATE NB_BoardUserLevel SET priority = @src_priority WHERE level_code = @tar_lvl_code AND board_no = '" + sBoardNo + "'");
 			return strWriter.ToString();
 		}
@@ -1228,7 +1228,7 @@ namespace BoardLib
 				strWriter.WriteLine("SELECT TOP 1 @tar_lvl_code = level_code, @tar_priority = priority FROM NB_GroupUserLevel WHERE priority > @src_priority AND group_code = '" + sGroupCode + "' ORDER BY priority ASC");
 			}
 
-			strWriter.WriteLine("UPDATE NB_GroupUserLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "' AND group_code = '" + sGroupCode + "'");
+			strWriter.WriteLine("UPDATE NB_GroupUserLevel SET priority = @tar_priority WHERE level_code = '" + sLevelCode + "' AND group_code = '" + sGroupCode + "' AND @tar_priority IS NOT NULL");
 			strWriter.WriteLine("UPDATE NB_GroupUserLevel SET priority = @src_priority WHERE level_code = @tar_lvl_code AND group_code = '" + sGroupCode + "'");
 			return strWriter.ToString();
 		}
