@@ -185,6 +185,16 @@ public class AdminGroupTests
         await web.Post(new() { ["ddl_allow_authgroup"] = ag, ["btn_save"] = "x" });
         Assert.Equal("저장 하였습니다.", web.Alert());
 
+        // Another member is the group's own administrator; the admin above is not.
+        string boss = Unique("boss");
+        await Members.SignUp(bno, boss, "pw1234");
+        await web.Get(pages + $"GroupAdmin_ADD.aspx?gc={gno}");
+        await web.Post(new() { ["txt_mem_search"] = boss, ["btn_mem_search"] = "x" });
+        string bossNo = Regex.Match(web.Html, "<option value=\"(\\d{6})\">" + boss).Groups[1].Value;
+        await web.Post(new() { ["lst_mem_list"] = bossNo, ["btn_admin_add"] = "x" });
+        await web.Get(pages + $"GroupAdmin_MOD.aspx?gc={gno}&gno={bossNo}");
+        await web.Post(new() { ["chk_group_admin"] = "on", ["btn_save"] = "x" });
+
         var admin = new WebForm();
         await admin.Get("/sydenix/Login.aspx");
         await admin.Post(new() { ["txt_mem_id"] = id, ["txt_mem_pwd"] = "pw1234" }, "ibtn_login_ok");
@@ -195,6 +205,9 @@ public class AdminGroupTests
         Assert.Contains("imgbtn_create", admin.Html);
         await admin.Get($"{Mng}?pgc=GroupPage/BoardCreate.ascx&gno={other}");
         Assert.DoesNotContain("imgbtn_create", admin.Html);
+        await admin.Get($"{Mng}?pgc=GroupPage/GroupAdminInfo.ascx&gno={gno}");
+        Assert.Contains(boss + "(", admin.Html);
+        Assert.Matches("name=\"UserPageControl\\$btn_del_admin\"[^>]*disabled", admin.Html);
 
         await web.Get($"{Mng}?pgc=GroupPage/GroupAdminInfo.ascx&gno={gno}");
         await web.Post(new() { ["btn_del_admin"] = "x" });

@@ -87,7 +87,7 @@ namespace BoardLib
                 {
                     DBUtil.DBConnection(ref Connection);
                     StringWriter sbLogQry = new StringWriter();
-                    sbLogQry.WriteLine("SELECT COUNT(*) FROM NB_GroupAdminInfo WHERE group_code = '" + QryEscStr(sGroupCode) + "' AND group_admin = '1'");
+                    sbLogQry.WriteLine("SELECT COUNT(*) FROM NB_GroupAdminInfo WHERE group_code = '" + QryEscStr(sGroupCode) + "' AND guest_no = " + DBUtil.QryConvStr(NBCmnUtil.GetCookieValue("SYDENIX_MBNO"), false) + " AND group_admin = '1'");
                     int nCount = Convert.ToInt16(SqlHelper.ExecuteScalar(Connection, CommandType.Text, sbLogQry.ToString()));
 
                     if (nCount > 0)
