@@ -269,7 +269,7 @@ namespace SydeNix.Body.BoardMng
 							sMenuCss = "left_me1";
 						}
 
-						oCell.Controls.Add(new LiteralControl("<a class=\"" + sMenuCss + "\" href=\"BoardMng.aspx?pgc=" + GetCurrNav_GROUP() + "&gno=" + oRowGrp["group_code"].ToString() + "\">" + oRowGrp["group_name"].ToString() + "</a>"));
+						oCell.Controls.Add(new LiteralControl("<a class=\"" + sMenuCss + "\" href=\"BoardMng.aspx?pgc=" + Server.HtmlEncode(GetCurrNav_GROUP()) + "&gno=" + oRowGrp["group_code"].ToString() + "\">" + oRowGrp["group_name"].ToString() + "</a>"));
 						oRow.Cells.Add(oCell);
 						tbl_board_list.Rows.Add(oRow);
 
@@ -292,7 +292,7 @@ namespace SydeNix.Body.BoardMng
 										sBoardCss = "left_me2";
 									}
 
-                                    string strLinkString = "<a class=\"" + sBoardCss + "\" href=\"BoardMng.aspx?pgc=" + GetCurrNav_BOARD() + "&bno=" + oRowBoard["board_no"].ToString() + "&bnm=" + Server.UrlEncode(oRowBoard["board_name"].ToString()) + "\">";  
+                                    string strLinkString = "<a class=\"" + sBoardCss + "\" href=\"BoardMng.aspx?pgc=" + Server.HtmlEncode(GetCurrNav_BOARD()) + "&bno=" + oRowBoard["board_no"].ToString() + "&bnm=" + Server.UrlEncode(oRowBoard["board_name"].ToString()) + "\">";  
 									strLinkString += oRowBoard["board_name"].ToString() + "</a>";                                    
 								    oCell.Controls.Add(new LiteralControl(strLinkString));
                                                                                
