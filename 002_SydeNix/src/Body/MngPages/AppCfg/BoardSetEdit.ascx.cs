@@ -22,7 +22,9 @@ namespace SydeNix.Body.MngPages.AppCfg {
 		private void Page_Load(object sender, System.EventArgs e) {
 			BoardMng.BoardMng BoardMngPg = (BoardMng.BoardMng)Parent.Page;
 			NBAdminUtil.view_pagetitle((Label)BoardMngPg.FindControl("lbl_page_name"), "환경 설정", false);
-			BindStr();
+			if(!IsPostBack){
+				BindStr();
+			}
 		}
 
 		private void BindStr(){
