@@ -58,7 +58,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
 				NBAdminUtil.GetReqStr(ref gBoardName, ref gBoardNo);
 				BoardMng.BoardMng BoardMngPg = (BoardMng.BoardMng)Parent.Page;
 				NBAdminUtil.view_pagetitle((Label)BoardMngPg.FindControl("lbl_page_name"), "[<font color='#FFC0C0'>"+gBoardName+"</font>] : 기본설정 변경", false);
-				CfgOldDataLoad();
+				if(!Page.IsPostBack) CfgOldDataLoad();
 				set_button_script();
 				Panel pnl_auth_deny = (Panel)BoardMngPg.FindControl("pnl_auth_deny");
 				//관리권한체크
