@@ -59,7 +59,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
                 NBAdminUtil.GetReqStr(ref gBoardName, ref gBoardNo);                        // 게시판 이름, 번호
 
                 objParentPage = (BoardMng.BoardMng)Parent.Page;
-                DoCatDataBind();                                                            // 카테고리 리스트 바인딩
+                if(!IsPostBack) DoCatDataBind();                                            // 카테고리 리스트 바인딩
                 NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name")       // 페이지 타이틀
                                                 , "[<font color='#FFC0C0'>" + gBoardName + "</font>] : 카테고리 관리", false);
 
@@ -168,7 +168,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
         private void dGroupList_EditCommand(object source, DataGridCommandEventArgs e) {
             if(NBAdminUtil.ChkAdminAuth(gBoardNo.Substring(0, 3), NBLib.MngAuthRole.CategoryMod)) {      // 권한 체크
                 dGroupList.EditItemIndex = e.Item.ItemIndex;                        // 리스트 항목 인덱스
-                dGroupList.DataBind();                                              // 리스트 정보 다시 가져오기
+                DoCatDataBind();                                                    // 리스트 정보 다시 가져오기
             } else {
                 NBCmnUtil.ViewAlertMsg(this.Page, "권한이 없습니다.");
             }
@@ -179,7 +179,7 @@ namespace SydeNix.Body.MngPages.BoardPage {
         /// </summary>
         private void dGroupList_CancelCommand(object source, DataGridCommandEventArgs e) {
             dGroupList.EditItemIndex = -1;                                          // 리스트 항목 인덱스
-            dGroupList.DataBind();                                                  // 리스트 정보 다시 가져오기
+            DoCatDataBind();                                                        // 리스트 정보 다시 가져오기
         }                                  // 편집작업 취소하기
 
         /// <summary>
