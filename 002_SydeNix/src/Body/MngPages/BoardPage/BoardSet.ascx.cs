@@ -46,7 +46,8 @@ namespace SydeNix.Body.MngPages.BoardPage
                 NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name"), "[<font color='#FFC0C0'>" + Server.HtmlEncode(gBoardName) + "</font>] : 기본설정 변경", false);
 
                 //기존자료 Set
-                CfgOldDataLoad();
+                if (!IsPostBack)
+                    CfgOldDataLoad();
 
                 // 관리자 체크
                 Panel pnlAuthError = (Panel)objParentPage.FindControl("pnl_auth_deny");
@@ -202,6 +203,12 @@ namespace SydeNix.Body.MngPages.BoardPage
         //그룹으로 이동
         private void imgBtnBoardTrans_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
+            if (!NBAdminUtil.ChkAdminAuth(gBoardNo.Substring(0, 3), NBLib.MngAuthRole.BoardMainCfgMod))
+            {
+                NBCmnUtil.ViewAlertMsg(this.Page, "권한이 없습니다.");
+                return;
+            }
+
             if (ddlGroupList.SelectedIndex > -1)
             {
                 string sSelGroupNo          = string.Empty;
