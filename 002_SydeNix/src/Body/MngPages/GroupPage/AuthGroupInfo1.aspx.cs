@@ -43,6 +43,7 @@ namespace SydeNix.Body.MngPages.GroupPage
                 this.btn_auth_group_del.Enabled = false;
                 this.btn_auth_group_save.Enabled = false;
 				NBCmnUtil.ViewAlertMsg(this.Page, "권한이 없습니다.");
+                return;
             }
             else
             {
@@ -73,7 +74,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 
 		private void SetButtonScript()
 		{
-			this.btn_group_auth_set.Attributes["onclick"] = "return WinOpenSimple('GroupAuthSet.aspx?gc=" + sGroupCode + "', 'GroupAdminAdd', 'width=550, height=370')";
+			this.btn_group_auth_set.Attributes["onclick"] = "return WinOpenSimple('GroupAuthSet.aspx?gc=" + HttpUtility.UrlEncode(sGroupCode).Replace("'", "%27") + "', 'GroupAdminAdd', 'width=550, height=370')";
 		}
 
         /// <summary>
@@ -258,6 +259,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         /// </summary>
         private void btn_auth_group_save_Click(object sender, System.EventArgs e)
         {
+            if (!NBAdminUtil.ChkGroupAdmin(sGroupCode))
+                return;
             SqlConnection dbSqlConn = null;
 
             try
@@ -310,6 +313,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         /// </summary>
         private void btn_auth_code_add_Click(object sender, System.EventArgs e)
         {
+            if (!NBAdminUtil.ChkGroupAdmin(sGroupCode))
+                return;
             try
             {
                 if (this.lst_enable_auth_code.SelectedIndex > -1)
@@ -345,6 +350,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         /// </summary>
         private void btn_auth_code_del_Click(object sender, System.EventArgs e)
         {
+            if (!NBAdminUtil.ChkGroupAdmin(sGroupCode))
+                return;
             try
             {
                 if (this.lst_sel_auth_code.SelectedIndex > -1)
@@ -380,6 +387,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         /// </summary>
         private void btn_new_authgroup_Click(object sender, System.EventArgs e)
         {
+            if (!NBAdminUtil.ChkGroupAdmin(sGroupCode))
+                return;
             DoLoadNewAuthGroupCode();
             this.lst_sel_auth_code.Items.Clear();
             this.lst_enable_auth_code.Items.Clear();
@@ -393,6 +402,8 @@ namespace SydeNix.Body.MngPages.GroupPage
         /// </summary>
         private void btn_auth_group_del_Click(object sender, System.EventArgs e)
         {
+            if (!NBAdminUtil.ChkGroupAdmin(sGroupCode))
+                return;
             if (this.lst_auth_group.SelectedIndex > -1)
             {
                 SqlConnection dbSqlConn = null;
