@@ -189,7 +189,7 @@ namespace SydeNix.Body.MngPages.GroupPage
                         string strQry = cfgXNode.InnerText;
                         if (strQry.Length > 0)
                         {
-                            strQry = Server.HtmlDecode(ReplaceString(strQry, sBoardNo, sBoardName));
+                            strQry = ReplaceString(Server.HtmlDecode(strQry), sBoardNo, sBoardName);
                             SqlHelper.ExecuteNonQuery(dbSqlConn, CommandType.Text, strQry);
                         }
                     }
@@ -222,7 +222,7 @@ namespace SydeNix.Body.MngPages.GroupPage
         private string ReplaceString(string sOriginStr, string sBoardNo, string sBoardName)
         {
             string retStr = sOriginStr.Replace("#BoardNo#", sBoardNo);
-            retStr = retStr.Replace("#BoardName#", sBoardName);
+            retStr = retStr.Replace("#BoardName#", sBoardName.Replace("'", "''"));
 
             return retStr;
         }
