@@ -128,7 +128,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 								
 				// 관리자 아이디(이름) 형태
 				sAdminInfo = string.Empty;				
-				sAdminInfo = dr["mem_id"].ToString() + "(" + dr["mem_name"].ToString() + ")";
+				sAdminInfo = HttpUtility.HtmlEncode(dr["mem_id"].ToString()) + "(" + HttpUtility.HtmlEncode(dr["mem_name"].ToString()) + ")";
 				if(dr["group_admin"].ToString().Equals("1"))
 				{
 					sAdminInfo += "&nbsp;&nbsp;<font class='font_small'><b>+ 그룹 관리자</b></font>";
@@ -229,6 +229,11 @@ namespace SydeNix.Body.MngPages.GroupPage
 
 		private void btn_del_admin_Click(object sender, System.EventArgs e)
 		{			
+			if(!CMSLib.NBAdminUtil.ChkGroupAdmin(sGroupCode))
+			{
+				return;
+			}
+
 			string[] sSelData = GetSelID();
 			if(CMSLib.NBUtil.StrEmptyChk(sSelData[0]) || CMSLib.NBUtil.StrEmptyChk(sSelData[1]))
 			{
