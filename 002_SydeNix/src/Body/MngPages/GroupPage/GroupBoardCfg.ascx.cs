@@ -87,7 +87,10 @@ namespace SydeNix.Body.MngPages.GroupPage
 				DoGroupInitInsert();
 				
 				//최초 설정값을 컨트롤 트리에서 읽어옴.
-				CfgOldDataLoad();
+				if(!this.IsPostBack)
+				{
+					CfgOldDataLoad();
+				}
 
 				//버튼에 js 적용.
 				this.set_button_script();
