@@ -33,7 +33,10 @@ namespace SydeNix.Body.MngPages.GroupPage
 			{
 				objParentPage =(SydeNix.Body.BoardMng.BoardMng)Parent.Page;
 				NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name"),"그룹 관리 : 그룹 추가/수정",false);
-        DoGroupDataBind();
+        if (!IsPostBack)
+        {
+          DoGroupDataBind();
+        }
 				DoAuthSet();
 			}
 			catch(Exception err)
@@ -192,7 +195,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 			if (NBAdminUtil.ChkAdminAuth(e.Item.Cells[0].Text,NBLib.MngAuthRole.GrpInfoMod))
 			{
 				dGroupList.EditItemIndex = e.Item.ItemIndex ;
-				dGroupList.DataBind();
+				DoGroupDataBind();
 			}
 			else
 			{
@@ -203,7 +206,7 @@ namespace SydeNix.Body.MngPages.GroupPage
 		private void dGroupList_CancelCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
 			dGroupList.EditItemIndex = -1;
-			dGroupList.DataBind();
+			DoGroupDataBind();
 		}
 		
 		private void dGroupList_UpdateCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
