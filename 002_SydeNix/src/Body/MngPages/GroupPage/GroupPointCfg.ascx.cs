@@ -39,7 +39,8 @@ namespace SydeNix.Body.MngPages.GroupPage
 				return;
 			}
 
-			CfgOldDataLoad();
+			if (!IsPostBack)
+				CfgOldDataLoad();
 			SetEnableField(!xchk_inherit_point.Checked);
 		}
 
