@@ -44,11 +44,14 @@ namespace SydeNix.Body.MngPages.MemberPage
 
             NBAdminUtil.view_pagetitle((Label)parentPage.FindControl("lbl_page_name"), "가입 추가 항목", false);
 
-            // 새 항목 코드
-            GetNewItemCode();
+            if (!this.Page.IsPostBack)
+            {
+                // 새 항목 코드
+                GetNewItemCode();
 
-            // 리스트
-            GetAddMemberDataCfg();
+                // 리스트
+                GetAddMemberDataCfg();
+            }
 
             // 권한 체크
             if (!NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(NBLib.SuperAdmin))
