@@ -48,7 +48,8 @@ namespace SydeNix.Body.MngPages.MemberPage
 				// 메뉴 및 페이지 명 출력
 				NBAdminUtil.view_pagetitle((Label) objParentPage.FindControl("lbl_page_name"), "게시판 관리 : 로그인 디자인 변경", false);
 
-				CfgOldDataLoad();				// 환경설정 원래값 설정
+				if (!IsPostBack)
+					CfgOldDataLoad();				// 환경설정 원래값 설정
 
 				// 권한 설정(최고 관리자가 아니면 입력폼 감춤)
 				if (!NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(NBLib.SuperAdmin)) 
