@@ -50,7 +50,8 @@ namespace SydeNix.Body.MngPages.MemberPage
 
                 hyp_get_rplstr.NavigateUrl = "javascript:OpenRplStrWin('" + txt_mail_body.ClientID + "');";
 
-                GetNewMailCode();
+                if (!IsPostBack)
+                    GetNewMailCode();
 
                 Panel pnl_auth_deny = (Panel)objParentPage.FindControl("pnl_auth_deny");
                 NBAdminUtil.DisplayAdminAuth("", NBLib.MngAuthRole.MaillingMod, imgbtn_mailling_save, pnl_auth_deny);
