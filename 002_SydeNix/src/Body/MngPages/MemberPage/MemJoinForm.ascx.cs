@@ -61,7 +61,10 @@ namespace SydeNix.Body.MngPages.MemberPage
 			{
 				objParentPage = ((BoardMng.BoardMng)this.Parent.Page);
 				NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name"), "회원 관리 : 회원 가입폼", false);
-				CfgOldDataLoad();
+				if (!IsPostBack)
+				{
+					CfgOldDataLoad();
+				}
 				// SuperAdmin 이외의 유저가 폼에 수정을 하지 못하도록 막는다.
 				if (!NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(NBLib.SuperAdmin))
 				{
@@ -124,6 +127,10 @@ namespace SydeNix.Body.MngPages.MemberPage
 		#region 가입 폼 설정 저장....
 		private void imgbtn_joinform_save_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
+			if (!NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(NBLib.SuperAdmin))
+			{
+				return;
+			}
 			SqlConnection	SqlConn = null;
 			try 
 			{
