@@ -53,11 +53,15 @@ namespace SydeNix.Body.MngPages.MemberPage
 				objParentPage = (SydeNix.Body.BoardMng.BoardMng)this.Parent.Page;
 				NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name"), "회원 관리 : 회원 검색 및 관리", false);
 
-				BindMaillingList();
+				if (!IsPostBack)
+				{
+					BindMaillingList();
+				}
 				
 				if( ViewState ["sWhereStr"] != null ) 
 				{
-					MemDataBind(ViewState ["sWhereStr"].ToString(), ViewState ["PagerCnt"].ToString() );
+					if (!IsPostBack)
+						MemDataBind(ViewState ["sWhereStr"].ToString(), ViewState ["PagerCnt"].ToString() );
 				}
 
 				if (Request.Cookies ["NB_MemMng_SearchPageRowCnt"] != null && !NBUtil.StrEmptyChk(Request.Cookies ["NB_MemMng_SearchPageRowCnt"].Value))
@@ -562,7 +566,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 		private void dGroupList_PageIndexChanged(object source, System.Web.UI.WebControls.DataGridPageChangedEventArgs e)
 		{
 			dGroupList.CurrentPageIndex = e.NewPageIndex;
-			dGroupList.DataBind();
+			MemDataBind(ViewState ["sWhereStr"].ToString(), ViewState ["PagerCnt"].ToString());
 		}
 
 		private void imgbtn_mail_send_search_Click(object sender, System.Web.UI.ImageClickEventArgs e)
@@ -715,30 +719,30 @@ namespace SydeNix.Body.MngPages.MemberPage
 				{
 					objCsvDataString.Write ("" + objMemData["guest_no"].ToString() + ",");
 					objCsvDataString.Write ("" + objMemData["level_code"].ToString() + ",");
-					objCsvDataString.Write ("" + objMemData["mem_id"].ToString() + ",");
-					objCsvDataString.Write ("" + objMemData["mem_pwd"].ToString() + ",");
+					objCsvDataString.Write ("" + CsvField(objMemData["mem_id"].ToString()) + ",");
+					objCsvDataString.Write ("" + CsvField(objMemData["mem_pwd"].ToString()) + ",");
 					
 					if (bOpenInfo == true)
 					{
 						if (NBUtil.ConvStrToBool(objMemData["mem_name_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["mem_name"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["mem_name"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["mem_email_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["mem_email"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["mem_email"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["nick_name_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["nick_name"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["nick_name"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["messenger_id_open"].ToString()) == true)
 						{
 							objCsvDataString.Write ("" + ConvIMType(objMemData["messenger_type"].ToString()) + ",");
-							objCsvDataString.Write ("" + objMemData["messenger_id"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["messenger_id"].ToString()) + ",");
 						}
 						else
 						{
@@ -747,7 +751,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 						}
 
 						if (NBUtil.ConvStrToBool(objMemData["homepage_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["homepage"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["homepage"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
@@ -770,24 +774,24 @@ namespace SydeNix.Body.MngPages.MemberPage
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["mobilephone_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["mobilephone"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["mobilephone"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["homephone_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["homephone"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["homephone"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["workphone_open"].ToString()) == true)
-							objCsvDataString.Write ("" + objMemData["workphone"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["workphone"].ToString()) + ",");
 						else
 							objCsvDataString.Write (",");
 
 						if (NBUtil.ConvStrToBool(objMemData["homeaddr_open"].ToString()) == true)
 						{
 							objCsvDataString.Write ("" + objMemData["homezip"].ToString() + ",");
-							objCsvDataString.Write ("" + objMemData["homeaddr"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["homeaddr"].ToString()) + ",");
 						}
 						else
 						{
@@ -798,7 +802,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 						if (NBUtil.ConvStrToBool(objMemData["workaddr_open"].ToString()) == true)
 						{
 							objCsvDataString.Write ("" + objMemData["workzip"].ToString() + ",");
-							objCsvDataString.Write ("" + objMemData["workaddr"].ToString() + ",");
+							objCsvDataString.Write ("" + CsvField(objMemData["workaddr"].ToString()) + ",");
 						}
 						else
 						{
@@ -808,34 +812,34 @@ namespace SydeNix.Body.MngPages.MemberPage
 					}
 					else
 					{
-						objCsvDataString.Write ("" + objMemData["mem_name"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["mem_email"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["nick_name"].ToString() + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["mem_name"].ToString()) + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["mem_email"].ToString()) + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["nick_name"].ToString()) + ",");
 						objCsvDataString.Write ("" + ConvIMType(objMemData["messenger_type"].ToString()) + ",");
-						objCsvDataString.Write ("" + objMemData["messenger_id"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["homepage"].ToString() + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["messenger_id"].ToString()) + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["homepage"].ToString()) + ",");
 						objCsvDataString.Write ("" + objMemData["citizennum"].ToString() + ",");
 						objCsvDataString.Write ("" + objMemData["birthday"].ToString() + ",");
 						objCsvDataString.Write ("" + ConvLunarType(objMemData["lunar_use"].ToString()) + ",");
 						objCsvDataString.Write ("" + ConvSexType(objMemData["sex"].ToString()) + ",");
-						objCsvDataString.Write ("" + objMemData["mobilephone"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["homephone"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["workphone"].ToString() + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["mobilephone"].ToString()) + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["homephone"].ToString()) + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["workphone"].ToString()) + ",");
 						objCsvDataString.Write ("" + objMemData["homezip"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["homeaddr"].ToString() + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["homeaddr"].ToString()) + ",");
 						objCsvDataString.Write ("" + objMemData["workzip"].ToString() + ",");
-						objCsvDataString.Write ("" + objMemData["workaddr"].ToString() + ",");
+						objCsvDataString.Write ("" + CsvField(objMemData["workaddr"].ToString()) + ",");
 					}
 
-					objCsvDataString.Write ("" + objMemData["passfind_q"].ToString() + ",");
-					objCsvDataString.Write ("" + objMemData["passfind_a"].ToString() + ",");
+					objCsvDataString.Write ("" + CsvField(objMemData["passfind_q"].ToString()) + ",");
+					objCsvDataString.Write ("" + CsvField(objMemData["passfind_a"].ToString()) + ",");
 					objCsvDataString.Write ("" + objMemData["join_time"].ToString() + ",");
 					objCsvDataString.Write ("" + objMemData["lastvisit_time"].ToString() + ",");
 					objCsvDataString.Write ("" + objMemData["point_num"].ToString() + ",");
 					objCsvDataString.Write ("" + ConvUserEnable(objMemData["user_enable"].ToString()) + ",");
 					objCsvDataString.Write ("" + ConvMaillingType(objMemData["mailling_chk"].ToString()) + ",");
-					objCsvDataString.Write ("" + objMemData["mempic_name"].ToString() + ",");
-					objCsvDataString.WriteLine ("" + objMemData["memsign_name"].ToString());
+					objCsvDataString.Write ("" + CsvField(objMemData["mempic_name"].ToString()) + ",");
+					objCsvDataString.WriteLine ("" + CsvField(objMemData["memsign_name"].ToString()));
 				}
 	
 				Response.Clear();
@@ -851,6 +855,13 @@ namespace SydeNix.Body.MngPages.MemberPage
 			{ NBCmnUtil.ViewAlertMsg(this.Page, ex.Message); }
 			finally
 			{ DBUtil.DBConnDispose(ref objConn); }
+		}
+
+		private string CsvField(string sValue)
+		{
+			if (sValue.IndexOfAny(new char[] {',', '"', '\r', '\n'}) < 0)
+				return sValue;
+			return "\"" + sValue.Replace("\"", "\"\"") + "\"";
 		}
 
 		private string ConvIMType(string IMType)
