@@ -160,11 +160,11 @@ namespace SydeNix.Body.MngPages.MemberPage {
 			NBAdminUtil.view_pagetitle((Label)objParentPage.FindControl("lbl_page_name"), "외부 회원 테이블 연동", false);
 
 			sTarTable = GetTarTableName();
-			GetTarTableList();
+			if (!IsPostBack) GetTarTableList();
 			GetTarTableFields();
-			SetTarField();
+			if (!IsPostBack) SetTarField();
 			AddItemMatch();
-			CurrDataBind();
+			if (!IsPostBack) CurrDataBind();
 			SetEnableSet();
 
 			string sAuthID = NBCmnUtil.GetCookieValue("SYDENIX_MBNO");
@@ -538,6 +538,9 @@ namespace SydeNix.Body.MngPages.MemberPage {
 		}
 
 		private void imgbtn_tar_table_Click(object sender, ImageClickEventArgs e) {
+			if (!NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(NBLib.SuperAdmin)) {
+				return;
+			}
 			if (ddl_tar_table.SelectedItem != null) {
 				StringWriter qry = new StringWriter();
 				qry.WriteLine("IF EXISTS(SELECT * FROM NB_JoinMatchTable WHERE src_field = 'mem_id')");
