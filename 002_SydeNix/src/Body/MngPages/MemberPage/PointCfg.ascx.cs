@@ -22,7 +22,8 @@ namespace SydeNix.Body.MngPages.MemberPage
 			BoardMng.BoardMng objParentPage = (BoardMng.BoardMng)this.Parent.Page;
 			NBAdminUtil.view_pagetitle((System.Web.UI.WebControls.Label)objParentPage.FindControl("lbl_page_name"), "포인트 설정", false);
 
-			CfgOldDataLoad();
+			if (!IsPostBack)
+				CfgOldDataLoad();
 
 			// 관리자 권한(읽기 전용) 처리
 			Panel pnl_auth = (Panel)objParentPage.FindControl("pnl_auth_deny");
