@@ -121,6 +121,8 @@ namespace SydeNix.Body.MngPages.MemberPage
 		}
 		private void imgbtn_admin_mod_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
+			if(NBAdminUtil.isSuperAdmin() == false)
+				return;
 			SqlConnection dbConn = null;
 			try
 			{
