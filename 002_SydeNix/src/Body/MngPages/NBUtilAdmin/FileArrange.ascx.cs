@@ -106,10 +106,9 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
                         string fIdxNo = row2["fidx_no"].ToString();
                         foreach (string str3 in files)
                         {
-                            // Names compare case-insensitively, and only the stored name is
-                            // trimmed, so a record whose name carries spaces still matches its
-                            // file.
-                            if (row2["fname"].ToString().ToUpper().Trim().Equals(System.IO.Path.GetFileName(str3).ToUpper()))
+                            // Names compare case-insensitively, and both names are trimmed, so
+                            // spaces at either end do not affect the match.
+                            if (row2["fname"].ToString().ToUpper().Trim().Equals(System.IO.Path.GetFileName(str3).ToUpper().Trim()))
                             {
                                 flag = true;
                                 break;
@@ -133,7 +132,7 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
                         bool flag2 = false;
                         foreach (DataRow row3 in table2.Rows)
                         {
-                            if (System.IO.Path.GetFileName(str5).ToUpper().Equals(row3["fname"].ToString().ToUpper().Trim()))
+                            if (System.IO.Path.GetFileName(str5).ToUpper().Trim().Equals(row3["fname"].ToString().ToUpper().Trim()))
                             {
                                 flag2 = true;
                                 break;
