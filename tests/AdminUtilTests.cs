@@ -65,6 +65,15 @@ public class AdminUtilTests
         var view = new WebForm();
         await view.Get(hits[0].Groups[1].Value);
         Assert.Contains("본문 " + word, view.Html);
+
+        string id = Unique("fa");
+        await Members.SignUp(bno, id, "pw1234");
+        var member = await Members.Login(bno, id, "pw1234");
+        await member.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
+        await member.Post(new() { ["WNTxtSubject"] = word + " 회원글", ["WNTxtContent"] = "회원 본문", ["WNTxtEmail"] = id + "@example.com" }, "WBImgSave");
+        await web.Get(Mng + "NBUtilAdmin/FindAll.ascx");
+        await web.Post(new() { ["txt_mem_id"] = id }, "imgbtn_start_find");
+        Assert.Equal(new[] { word + " 회원글" }, Regex.Matches(web.Html, "target='_blank'>(" + word + "[^<]*)").Select(m => m.Groups[1].Value));
     }
 
     [Fact]

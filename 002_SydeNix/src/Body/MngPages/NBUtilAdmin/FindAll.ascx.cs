@@ -120,7 +120,7 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
 
 			if(!NBUtil.StrEmptyChk(mem_id))
 			{
-				s_where.WriteLine("and b.guest_no like '%" + sEscapeSql(mem_id) + "%'");
+				s_where.WriteLine("and a.guest_no in " + sGetFromStr());
 			}
 
 
@@ -255,7 +255,7 @@ namespace SydeNix.Body.MngPages.NBUtilAdmin
 						DataRow dr = dt_rslt.NewRow();
 						dr["board_name"] = dr_board[1].ToString();
 						dr["subject"] = "<a href='" + NBUtil.GetBoardTransLink(s_board_no, "VIEW", "", "", "", "", dr_board_obj["idx_no"].ToString(), "", "")
-							+ "' target='_blank'>" + dr_board_obj["subject"].ToString()
+							+ "' target='_blank'>" + HttpUtility.HtmlEncode(dr_board_obj["subject"].ToString())
 							+ "</a>";
 						dr["write_date"] = dr_board_obj["write_date"];
 						dt_rslt.Rows.Add(dr);		
