@@ -80,6 +80,12 @@ namespace SydeNix.PelmeLorUpgrade
 		#region Controller Event
 		private void imgbtn_start_proc_Click(object sender,System.Web.UI.ImageClickEventArgs e)
 		{
+			if( BoardLib.VersionInfo.GetTableExist() )
+			{
+				NBCmnUtil.ViewMsgGoUrl(this.Page,"../default.aspx","이미 DB가 설치되어 있습니다.");
+				return;
+			}
+			GetInstallQry();
 			if( NBUtil.StrEmptyChk(txt_proc_qry.Text) )
 			{
 				NBCmnUtil.ViewAlertMsg(this.Page,"DB 생성 쿼리가 없습니다.");
