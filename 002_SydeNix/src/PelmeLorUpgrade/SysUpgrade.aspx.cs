@@ -156,7 +156,7 @@ namespace SydeNix.PelmeLorUpgrade {
                             strtmp = "0";
                         }
                         sWrite.Write("INSERT INTO NB_GroupUserLevel (group_code, level_code, level_name, priority, not_member) VALUES");
-                        sWrite.WriteLine("('" + SqlStr(dr0["group_code"]) + "', '" + i.ToString().PadLeft(2, '0') + "', 'Level " + i.ToString() + "', " + (i + nCnt) + ", '" + strtmp + "')");
+                        sWrite.WriteLine("('" + SqlStr(dr0["group_code"]) + "', '" + i.ToString().PadLeft(2, '0') + "', 'Level " + i.ToString() + "', " + (nCnt + 1) + ", '" + strtmp + "')");
                         nCnt--;
                     }
                 }
@@ -264,7 +264,7 @@ namespace SydeNix.PelmeLorUpgrade {
                                 strtmp2 = "0";
                             }
                             sWrite2.Write("INSERT INTO NB_BoardUserLevel (board_no, level_code, level_name, priority, not_member) VALUES");
-                            sWrite2.WriteLine("('" + SqlStr(dr2_1["board_no"]) + "', '" + i.ToString().PadLeft(2, '0') + "', 'Level " + i.ToString() + "', " + (i + nCnt2) + ", '" + strtmp2 + "')");
+                            sWrite2.WriteLine("('" + SqlStr(dr2_1["board_no"]) + "', '" + i.ToString().PadLeft(2, '0') + "', 'Level " + i.ToString() + "', " + (nCnt2 + 1) + ", '" + strtmp2 + "')");
                             nCnt2--;
                         }
                     }
