@@ -659,7 +659,7 @@ namespace PelmeLor
 
 						// 첨부 화일 리설명
 						_temploop = _temploop.Replace(NBFileUpDesignTag.FileUp_Desc
-							, "<input type=\"text\" name=\"NBFileUp_Desc\" size=\"44\" class=\"inputbox\" value=\"" + _filesinfo[_filecnt].FileDesc + "\">");
+							, "<input type=\"text\" name=\"NBFileUp_Desc\" size=\"44\" class=\"inputbox\" value=\"" + Server.HtmlEncode(_filesinfo[_filecnt].FileDesc) + "\">");
 
 						// 본문 삽입 Tag
 						_temploop = _temploop.Replace(NBFileUpDesignTag.FileUp_InTag, " #FileViewLink_" + _filecnt + "#");
