@@ -213,7 +213,8 @@ namespace PelmeLor
 			this.WNChkCmmtAlert.ToolTip		= "코멘트가 등록되면 이메일로 알려드립니다.";
 			this.WNChkSecret.ToolTip		= "현재 게시물을 비밀글로 작성 합니다.";
 			this.WNChkNotice.ToolTip		= "현재 게시물을 공지글로 작성 합니다.";
-			this.WNChkVote.ToolTip			= "투표글을 작성 합니다.\n투표 시작/종료 시각을 입력 하시고,\n내용에서 투표 항목을 입력 하시면 됩니다.";
+			if( WNChkVote != null )
+				this.WNChkVote.ToolTip			= "투표글을 작성 합니다.\n투표 시작/종료 시각을 입력 하시고,\n내용에서 투표 항목을 입력 하시면 됩니다.";
 			this.WNChkSum.ToolTip			= "RSS의 본문 내용에 들어갈 내용을 따로 입력하고 싶으실 경우 사용 합니다.";
 			this.WNChkASync.ToolTip			= "게시물의 등록 시각과 삭제 시작을 예약할 수 있습니다.";
 		}
@@ -893,7 +894,7 @@ namespace PelmeLor
 				if ( this.WNChkSum.Checked == true )
 				{
 					sSumYn			= "1";
-					sSumHtmlUse		= NBUtil.ConvBoolToStr(this.WNChkSum.Checked);
+					sSumHtmlUse		= NBUtil.ConvBoolToStr(this.WNChkSumHtml.Checked);
 					sSumContent		= this.WNTxtSumContent.Text;
 				}
 
