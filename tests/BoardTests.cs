@@ -194,6 +194,13 @@ public class BoardTests
         Assert.Equal("비밀번호가 일치하지 않습니다.", guest.Alert());
         await guest.Post(new() { ["txtPwd"] = "5555", ["btnSend"] = "x" });
         Assert.Contains("비밀 내용", guest.Html);
+        await guest.Post(null, "WBImgVote");
+        Assert.Contains("비밀 내용", guest.Html);
+
+        // A post back that never passed the password shows nothing.
+        var stranger = await new HttpClient().PostAsync($"{WebForm.Site}/PelmeLor/Board.aspx?bno={bno}&mode=VIEW&idxno={idx}",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["__EVENTTARGET"] = "" }));
+        Assert.DoesNotContain("비밀 내용", await stranger.Content.ReadAsStringAsync());
     }
 
     [Fact]

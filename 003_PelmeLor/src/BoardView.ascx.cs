@@ -114,7 +114,8 @@ namespace PelmeLor
 			}
 			finally
 			{
-				do_data_proc.Dispose();
+				if(do_data_proc != null)
+					do_data_proc.Dispose();
 			}
 		}
 
@@ -145,7 +146,8 @@ namespace PelmeLor
 					}
 
 					// 보기 비밀번호 설정
-					if(!IsPostBack && NBUtil.isUseChk(mBoardCfg.bnc_private_use) == true && chkPass == false)
+					if(NBUtil.isUseChk(mBoardCfg.bnc_private_use) == true && chkPass == false
+						&& !(IsPostBack && (mPageQryInfo.sBoardNo + "_" + mPageQryInfo.sIdxNo).Equals(Session["PrivatePassIdx"])))
 					{
 						if(chk_private() == false)
 						{
@@ -156,6 +158,7 @@ namespace PelmeLor
 						else
 						{
 							chkPass = true;
+							Session["PrivatePassIdx"] = mPageQryInfo.sBoardNo + "_" + mPageQryInfo.sIdxNo;
 						}
 					}
 
@@ -671,7 +674,7 @@ namespace PelmeLor
 						sSourceLink = dr["link1"].ToString();
 						
 						// http:// 시작하지 않으면 첨부한다.
-						if(!sSourceLink.ToUpper().StartsWith("HTTP://"))
+						if(!sSourceLink.ToUpper().StartsWith("HTTP://") && !sSourceLink.ToUpper().StartsWith("HTTPS://"))
 						{
 							sSourceLink = "http://" + sSourceLink;
 						}
@@ -690,7 +693,7 @@ namespace PelmeLor
 						sSourceLink = dr["link2"].ToString();
 						
 						// http:// 시작하지 않으면 첨부한다.
-						if(!sSourceLink.ToUpper().StartsWith("HTTP://"))
+						if(!sSourceLink.ToUpper().StartsWith("HTTP://") && !sSourceLink.ToUpper().StartsWith("HTTPS://"))
 						{
 							sSourceLink = "http://" + sSourceLink;
 						}
