@@ -37,6 +37,7 @@ namespace PelmeLor.Common
 				if (!NBUtil.StrEmptyChk(Request.QueryString["bno"]))
 					sBoardNo   = Server.UrlDecode(Request.QueryString["bno"].Trim());
 
+				NBUtil.GetData_BoardCfg(ref mBoardCfg, sBoardNo ,"LIST","");
 				InitSetting();
 			}
 			catch(Exception ex)
