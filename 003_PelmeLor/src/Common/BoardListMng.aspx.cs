@@ -207,7 +207,7 @@ namespace PelmeLor.Common
 
 		private void WNBtnAgreeYes_Click(object sender, System.EventArgs e)
 		{
-			string sAlertMail = base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim();
+			string sAlertMail = Request.Cookies["MBEMAIL"] != null ? base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim() : string.Empty;
 			if ( ChkAlert.Checked )
 			{
 				if ( NBUtil.StrEmptyChk(sAlertMail) )
@@ -228,7 +228,7 @@ namespace PelmeLor.Common
 
 		private void WNBtnAgreeNo_Click(object sender, System.EventArgs e)
 		{
-			string sAlertMail = base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim();
+			string sAlertMail = Request.Cookies["MBEMAIL"] != null ? base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim() : string.Empty;
 			if ( ChkAlert.Checked )
 			{
 				if ( NBUtil.StrEmptyChk(sAlertMail) )
@@ -284,7 +284,7 @@ namespace PelmeLor.Common
 		
 		private void WNBtnDelete_Click(object sender, System.EventArgs e)
 		{
-			string sAlertMail = base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim();
+			string sAlertMail = Request.Cookies["MBEMAIL"] != null ? base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim() : string.Empty;
 			if ( ChkAlert.Checked )
 			{
 				if ( NBUtil.StrEmptyChk(sAlertMail) )
@@ -800,7 +800,7 @@ namespace PelmeLor.Common
 		{
 			if( WNDdlGroupList.SelectedIndex > -1 && WNDdlBoardList.SelectedIndex > -1 )
 			{
-				string sAlertMail = base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim();
+				string sAlertMail = Request.Cookies["MBEMAIL"] != null ? base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim() : string.Empty;
 				if ( ChkAlert.Checked )
 				{
 					if ( NBUtil.StrEmptyChk(sAlertMail) )
@@ -945,6 +945,7 @@ namespace PelmeLor.Common
 			catch( Exception ex )
 			{
 				NBCmnUtil.ViewAlertMsg(this.Page, ex .Message);
+				throw;
 			}
 			finally
 			{
@@ -956,7 +957,7 @@ namespace PelmeLor.Common
 		{
 			if( WNDdlGroupList.SelectedIndex > -1 && WNDdlBoardList.SelectedIndex > -1 )
 			{						
-				string sAlertMail = base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim();
+				string sAlertMail = Request.Cookies["MBEMAIL"] != null ? base.Server.UrlDecode( Request.Cookies["MBEMAIL"].Value ).Trim() : string.Empty;
 				if ( ChkAlert.Checked )
 				{
 					if ( NBUtil.StrEmptyChk(sAlertMail) )
