@@ -150,6 +150,7 @@ namespace PelmeLor.Common
             {
                 this.Response.Clear();
                 this.Response.ContentType = "text/xml";
+                this.Response.ContentEncoding = GetRssEncoding(this.sRssEncoding);
 
                 int itmpPort = this.Request.Url.Port;
                 string sHostPort = "";
@@ -265,8 +266,9 @@ namespace PelmeLor.Common
                 writer.Flush();
                 writer.Close();
 
-                HttpApplication hp = new HttpApplication();
-                hp.CompleteRequest();
+                this.Response.Flush();
+                this.Response.SuppressContent = true;
+                this.Context.ApplicationInstance.CompleteRequest();
             }
             catch (System.Exception ex)
             {
