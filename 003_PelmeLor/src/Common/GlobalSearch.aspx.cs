@@ -143,7 +143,8 @@ namespace PelmeLor.Common
                     //----- 검색 쿼리 작성
                     sbQuery.GetStringBuilder().Length = 0;
                     sbQuery.WriteLine("select top " + reqTopCnt + " '" + dr["board_no"].ToString() + "' as board_no, '" + dr["board_name"].ToString().Replace("'", "''") + "' as board_name, " +
-                    " a.idx_no, a.subject, a.writer, a.cat_code, b.cat_name, a.write_date, a.content, a.sum_content, a.private_yn, a.html_use, a.sum_html_use, a.vote_yn, a.sum_yn ");
+                    " a.idx_no, a.subject, a.writer, a.cat_code, b.cat_name, a.write_date, a.content, a.sum_content, a.private_yn, a.html_use, a.sum_html_use, a.vote_yn, a.sum_yn, " +
+                    " @newicon_term as newicon_term, @autolink_use as autolink_use, @img_thumb_width as img_thumb_width, @img_thumb_height as img_thumb_height, @voteboard_use as voteboard_use ");
                     //----- 답변수, 댓글수 표시 여부옵션에 따라 쿼리를 발생시킨다.
                     if(reqOptType.IndexOf("C") > -1)
                     {
@@ -207,6 +208,11 @@ namespace PelmeLor.Common
                     SqlCommand oSrchCmd = new SqlCommand(sbQuery.ToString(), oDBCnn);
                     oSrchCmd.CommandType = CommandType.Text;
                     oSrchCmd.Parameters.Add("@stxt", SqlDbType.NVarChar).Value = reqSrchText;
+                    oSrchCmd.Parameters.Add("@newicon_term", SqlDbType.NVarChar).Value = sNewIconTerm;
+                    oSrchCmd.Parameters.Add("@autolink_use", SqlDbType.NVarChar).Value = sAutoLinkUse;
+                    oSrchCmd.Parameters.Add("@img_thumb_width", SqlDbType.NVarChar).Value = sImgThumbWidth;
+                    oSrchCmd.Parameters.Add("@img_thumb_height", SqlDbType.NVarChar).Value = sImgThumbHeight;
+                    oSrchCmd.Parameters.Add("@voteboard_use", SqlDbType.NVarChar).Value = NBUtil.ConvBoolToStr(bVoteUse);
                     DataSet oDataSet3 = new DataSet();
                     SqlDataAdapter oSrchAdapter = new SqlDataAdapter(oSrchCmd);
                     oSrchAdapter.Fill(oDataSet3);
@@ -281,6 +287,13 @@ namespace PelmeLor.Common
                 foreach (DataRow dr in oDataSet.Tables[0].Rows)
                 {
                     xWriter.WriteStartElement("item");
+
+                    //----- 게시물이 속한 게시판의 설정 적용
+                    sNewIconTerm = dr["newicon_term"].ToString();
+                    sAutoLinkUse = dr["autolink_use"].ToString();
+                    sImgThumbWidth = dr["img_thumb_width"].ToString();
+                    sImgThumbHeight = dr["img_thumb_height"].ToString();
+                    bVoteUse = NBUtil.ConvStrToBool(dr["voteboard_use"].ToString());
 
                     //----- Item-title 태그 생성 (답변수, 댓글수 표시 옵션과 #NEW# 표시 옵션을 체크한다.)
                     string sTitleNm = "[" + dr["board_name"].ToString() + "] " + dr["subject"].ToString();
@@ -366,8 +379,9 @@ namespace PelmeLor.Common
                 xWriter.Flush();
                 xWriter.Close();
 
-                HttpApplication httpApp = new HttpApplication();
-                httpApp.CompleteRequest();
+                Response.Flush();
+                Response.SuppressContent = true;
+                Context.ApplicationInstance.CompleteRequest();
 
             }
             catch (Exception exq)
