@@ -78,6 +78,9 @@ namespace PelmeLor.Common {
                 myXmlReader.Close();
                 myStringReader.Close();
 
+                Response.Clear(); 
+                Response.ContentType = "text/xml";
+
                 XmlTextWriter myXmlWriter = new XmlTextWriter(Response.OutputStream, Encoding.Default);
                 myXmlWriter.WriteStartDocument();
                 myXmlWriter.WriteStartElement("vote");
@@ -96,14 +99,10 @@ namespace PelmeLor.Common {
                 myXmlWriter.WriteEndElement();
                 myXmlWriter.WriteEndDocument();
 
-                Response.Clear(); 
-                Response.ContentType = "text/xml";
-
                 myXmlWriter.Flush();
                 myXmlWriter.Close();
 
-                System.Web.HttpApplication app = new System.Web.HttpApplication();
-                app.CompleteRequest();
+                Response.End();
             }
         }
 
