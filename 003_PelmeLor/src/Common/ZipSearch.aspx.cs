@@ -51,7 +51,7 @@ namespace PelmeLor.Common {
                 String[] sArr = dpp.GetPostByDong(this.WNTxtDong.Text.Trim());
                 string sMode = "";
                 if (Request["mode"] != null) {
-                    sMode = Request["mode"].ToUpper();
+                    sMode = JsEscape(Request["mode"].ToUpper());
                 }
 
                 for (int i = 0 ; i < sArr.Length; i++) {
@@ -91,6 +91,15 @@ namespace PelmeLor.Common {
                 WTTblZipNoList.Rows.Add(trList);
             }
             WTTblZipNoList.Visible = true;
+        }
+
+        private static string JsEscape(string s) {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in s) {
+                if (c < 128 && Char.IsLetterOrDigit(c)) sb.Append(c);
+                else sb.Append("\\u" + ((int)c).ToString("x4"));
+            }
+            return sb.ToString();
         }
     }
 }
