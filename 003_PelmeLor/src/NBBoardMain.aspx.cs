@@ -159,7 +159,7 @@ namespace PelmeLor
 
 			// 사용자컨트롤 로드
 			UserCtrl_PreFix = "NBUC";
-			using( UserControl mUC = (UserControl)LoadControl( mUC_Path ) )
+			UserControl mUC = (UserControl)LoadControl( mUC_Path );
 			{
 				// A fixed ID gives the skin control the same naming prefix on every request. The
 				// same value is also exposed through UserCtrl_PreFix.
