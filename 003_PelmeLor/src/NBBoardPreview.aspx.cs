@@ -145,7 +145,7 @@ namespace PelmeLor
 
 			// UserControl Load
 			UserCtrl_PreFix = "NBUC";
-			using( UserControl mUC = (UserControl)LoadControl( mUC_Path ) )
+			UserControl mUC = (UserControl)LoadControl( mUC_Path );
 			{
 				mUC.ID = UserCtrl_PreFix;
 				mUC.EnableViewState = false;
