@@ -127,6 +127,8 @@ namespace SydeNix.Body.MngPages.GroupPage
 		/// </summary>
 		private void btn_in_auth_Click(object sender, System.EventArgs e)
 		{
+			if(!CMSLib.NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(CMSLib.NBLib.SuperAdmin))
+				return;
 			try
 			{
 				if(this.lst_enable_auth_code.SelectedIndex >-1)
@@ -184,6 +186,8 @@ namespace SydeNix.Body.MngPages.GroupPage
 		/// </summary>
 		private void btn_out_aith_Click(object sender, System.EventArgs e)
 		{
+			if(!CMSLib.NBCmnUtil.GetCookieValue("SYDENIX_MBNO").Equals(CMSLib.NBLib.SuperAdmin))
+				return;
 			try
 			{
 				if(this.lst_sel_auth_code.SelectedIndex >-1)
