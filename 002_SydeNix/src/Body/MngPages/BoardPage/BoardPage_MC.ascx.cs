@@ -54,7 +54,7 @@ namespace SydeNix.Body.MngPages.BoardPage
 
             hyp_board_set.NavigateUrl = "../../BoardMng/BoardMng.aspx?pgc=BoardPage/BoardSet.ascx"         + addQrystr;
 
-            #region 1.5.3 그룹설정 상속추가(DEV_11-23-03)
+            #region 1.5.3 그룹설정 상속추가
             //게시판 기본설정, 게시판 사용 권한, 그룹 별 표시 설정값이 상속 처리 되었을 경우 체크하여 처리 하도록 수정 
 
             // 현재 게시판의 게시판 기본설정, 게시판 사용 권한, 그룹 별 표시 설정값이 상속 처리 되었는지 DB에서 값을 가지고 온다.
@@ -113,7 +113,7 @@ namespace SydeNix.Body.MngPages.BoardPage
             }
         }
 
-        #region 1.5.3 그룹설정 상속추가 (DEV_11-23-03)
+        #region 1.5.3 그룹설정 상속추가
 
             #region "현재 게시판의 설정값이 부모 또는 모든 그룹에 상속 되었는지를 체크한다."
 

@@ -106,7 +106,7 @@ namespace SydeNix.Body.MngPages.BoardPage
                         NBCmnUtil.DataTbl_to_Control(dt.Rows[0], Controls);
                 }
 
-                // 1.5.3 그룹 설정 사용 여부 체크 추가 (DEV_11-23-03)
+                // 1.5.3 그룹 설정 사용 여부 체크 추가
                 string bGroupSetUse = SqlHelper.ExecuteScalar(dbSqlConn, CommandType.Text, "SELECT ISNULL(groupboardcfg_use, '0') FROM NB_BoardSet WHERE board_no = " + DBUtil.QryConvStr(gBoardNo, false)).ToString();
 
                 dbSqlConn.Close();
@@ -176,7 +176,7 @@ namespace SydeNix.Body.MngPages.BoardPage
                         result = SqlHelper.ExecuteNonQuery(dbSqlConn, CommandType.Text, sqlString);
                         if (result > 0)
                         {
-                            // 1.5.3 그룹 설정 사용 여부 체크 추가 (DEV_11-23-03)
+                            // 1.5.3 그룹 설정 사용 여부 체크 추가
                             result = SqlHelper.ExecuteNonQuery(dbSqlConn,
                                                         CommandType.Text, 
                                                         "UPDATE NB_BoardSet SET groupboardcfg_use = '" + NBUtil.ConvBoolToStr(xchk_grouplevel_use.Checked) + "' WHERE board_no = " + DBUtil.QryConvStr(gBoardNo, false)
