@@ -57,12 +57,6 @@ namespace SydeNix.Body.MngPages.MemberPage
 				{
 					BindMaillingList();
 				}
-				
-				if( ViewState ["sWhereStr"] != null ) 
-				{
-					if (!IsPostBack)
-						MemDataBind(ViewState ["sWhereStr"].ToString(), ViewState ["PagerCnt"].ToString() );
-				}
 
 				if (Request.Cookies ["NB_MemMng_SearchPageRowCnt"] != null && !NBUtil.StrEmptyChk(Request.Cookies ["NB_MemMng_SearchPageRowCnt"].Value))
 				{
