@@ -161,7 +161,7 @@ public class AdminGroupTests
     public async Task GroupAdminSeesOnlyTheirGroupAndActsOnlyThere()
     {
         var web = await Site.Admin();
-        string gno = await NewGroup(web, Unique("관리그룹")), other = await NewGroup(web, Unique("남의그룹"));
+        string gno = await NewGroup(web, Unique("관리그룹")), other = await NewGroup(web, Unique("남의그룹")), second = await NewGroup(web, Unique("둘째그룹"));
         string bno = await NewBoard(web, gno, Unique("게시판"));
         string id = Unique("adm");
         await Members.SignUp(bno, id, "pw1234");
@@ -172,6 +172,9 @@ public class AdminGroupTests
         string guestNo = Regex.Match(web.Html, "<option value=\"(\\d{6})\">" + id).Groups[1].Value;
         await web.Post(new() { ["lst_mem_list"] = guestNo, ["btn_admin_add"] = "x" });
         Assert.Equal("저장 되었습니다.", web.Alert());
+        await web.Get(pages + $"GroupAdmin_ADD.aspx?gc={second}");
+        await web.Post(new() { ["txt_mem_search"] = id, ["btn_mem_search"] = "x" });
+        await web.Post(new() { ["lst_mem_list"] = guestNo, ["btn_admin_add"] = "x" });
 
         await web.Get(pages + $"GroupAuthSet.aspx?gc={gno}");
         await web.Post(new() { ["lst_enable_auth_code"] = WebForm.Many("002", "009"), ["btn_in_auth"] = "x" });
@@ -200,6 +203,7 @@ public class AdminGroupTests
         await admin.Post(new() { ["txt_mem_id"] = id, ["txt_mem_pwd"] = "pw1234" }, "ibtn_login_ok");
         await admin.FollowScript();
         Assert.Contains($"gno={gno}\"", admin.Html);
+        Assert.Contains($"gno={second}\"", admin.Html);
         Assert.DoesNotContain($"gno={other}\"", admin.Html);
         await admin.Get($"{Mng}?pgc=GroupPage/BoardCreate.ascx&gno={gno}");
         Assert.Contains("imgbtn_create", admin.Html);

@@ -12,9 +12,9 @@ namespace BoardLib
 	    // 생성자
 		public AdminQryLib() {}
 
-		// 관리 그룹 코드 목록을 SQL 문자열 리터럴 목록으로 변환
+		// Login이 쉼표로 이어 저장한 관리 그룹 코드 목록을 SQL 문자열 리터럴 목록으로 변환
 		private static string AdminGroupList(string adminGrp) {
-			string[] codes = adminGrp.Split(new string[] { "','" }, StringSplitOptions.None);
+			string[] codes = adminGrp.Split(',');
 			for(int i = 0; i < codes.Length; i++) {
 				codes[i] = codes[i].Replace("'", "''");
 			}

@@ -841,6 +841,10 @@ namespace BoardLib {
         /// <param name="cooki_value"></param>
         /// <param name="exp_min"></param>
         public static void SaveCookiValue(string cooki_id, string cooki_value, double exp_min) { 
+            // A login cookie's value is kept in the session too; ChkLoginCookies trusts the cookie
+            // only while the two agree.
+            if (Array.IndexOf(LoginCookies, cooki_id) > -1) { HttpContext.Current.Session[cooki_id] = cooki_value; }
+
             // The value is URL-encoded so separators like ';' and ',' survive. GetCookieValue
             // decodes it.
             cooki_value = HttpContext.Current.Server.UrlEncode(cooki_value);
@@ -854,6 +858,23 @@ namespace BoardLib {
             }
 
             HttpContext.Current.Response.Cookies.Add(writeCooki);
+        }
+
+        /// <summary>
+        /// 로그인 정보를 담은 쿠키 (회원 번호, 관리자 번호, 관리 그룹)
+        /// </summary>
+        public static readonly string[] LoginCookies = { "MBNO", "SYDENIX_MBNO", "SYDENIX_ADMINGROUP" };
+
+        /// <summary>
+        /// 로그인 쿠키가 로그인할 때 세션에 남긴 값과 다르면, 이 요청에서는 빈 값으로 본다.
+        /// </summary>
+        public static void ChkLoginCookies(HttpContext oContext) {
+            foreach (string sName in LoginCookies) {
+                HttpCookie oCookie = oContext.Request.Cookies[sName];
+                if (oCookie != null && (oContext.Session == null || !oContext.Server.UrlDecode(oCookie.Value).Equals(oContext.Session[sName]))) {
+                    oCookie.Value = string.Empty;
+                }
+            }
         }
 
         /// <summary>

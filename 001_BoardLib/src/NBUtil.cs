@@ -2101,6 +2101,7 @@ namespace BoardLib {
             HttpContext.Current.Response.Cookies["MBLEVEL"].Expires = DateTime.Now.AddMinutes(1);
             HttpContext.Current.Response.Cookies["MBNO"].Value = string.Empty;
             HttpContext.Current.Response.Cookies["MBNO"].Expires = DateTime.Now.AddMinutes(1);
+            HttpContext.Current.Session.Remove("MBNO");
             HttpContext.Current.Response.Cookies["MBEMAIL"].Value = string.Empty;
             HttpContext.Current.Response.Cookies["MBEMAIL"].Expires = DateTime.Now.AddMinutes(1);
             HttpContext.Current.Response.Cookies["MBNAME"].Value = string.Empty;

@@ -31,6 +31,11 @@ namespace SydeNix
 
 		}
 
+		protected void Application_PostAcquireRequestState(Object sender, EventArgs e)
+		{
+			NBCmnUtil.ChkLoginCookies(Context);
+		}
+
 		protected void Application_EndRequest(Object sender, EventArgs e)
 		{
 
