@@ -228,6 +228,11 @@ public class AdminGroupTests
         string bno = await NewBoard(web, await NewGroup(web, Unique("그룹")), Unique("게시판"));
         Site.Exec(Site.DbName, $"INSERT INTO NB_BoardData_{bno} (idx_no, ref_no, writer, subject, content, disp_end_date) VALUES (1, 1, 'w', 'old', 'c', '2000-01-01 00:00')");
         Site.Exec(Site.DbName, $"INSERT INTO NB_BoardData_{bno} (idx_no, ref_no, writer, subject, content) VALUES (2, 2, 'w', 'keep', 'c')");
+        var visitor = new WebForm();
+        await visitor.Get($"/sydenix/Body/MngPages/CommonPage/EndDataRemove.aspx?bno={bno}");
+        await visitor.Post(null, "imgbtn_remove_start");
+        Assert.Equal("해당 게시판의 삭제 권한이 없습니다.", visitor.Alert());
+        Assert.Equal(2, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
         await web.Get($"/sydenix/Body/MngPages/CommonPage/EndDataRemove.aspx?bno={bno}");
         await web.Post(null, "imgbtn_remove_start");
         Assert.Equal(1, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));

@@ -76,6 +76,10 @@ namespace SydeNix.Body.MngPages.CommonPage
 				{
 					throw new Exception("선택된 게시판이 없습니다.");
 				}
+				if (!NBAdminUtil.ChkAdminAuth(mBoardNo.Substring(0, 3), NBLib.MngAuthRole.BoardDel))
+				{
+					throw new Exception("해당 게시판의 삭제 권한이 없습니다.");
+				}
 
             	System.Collections.ArrayList idxNoList =
 	                DBUtil.RunDBToArray(CommandType.Text, 
