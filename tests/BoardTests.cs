@@ -136,6 +136,14 @@ public class BoardTests
         await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=VIEW&idxno={idx}");
         Assert.DoesNotContain("첫 댓글", web.Html);
         Assert.Contains("둘째 댓글", web.Html);
+
+        // A signed-in admin needs no password, but opening the page alone deletes nothing.
+        cidx = Regex.Match(web.Html, $"NB_Cmt_Del\\('{bno}', '{idx}', '(\\d+)'\\);\">[^<]*</a></td></tr>\\s*<tr><td>둘째 댓글").Groups[1].Value;
+        var admin = await Members.Login(bno, "admin", "admin1234");
+        await admin.Get($"/PelmeLor/Common/CmmtDel.aspx?bno={bno}&idxno={idx}&cmmtidx={cidx}");
+        Assert.Equal(1, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_CommentData_{bno}"));
+        await admin.Post(null, "WBImgDelOk");
+        Assert.Equal(0, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_CommentData_{bno}"));
     }
 
     [Fact]

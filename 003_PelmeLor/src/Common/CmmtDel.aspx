@@ -6,7 +6,7 @@
 <script type="text/javascript">
 function NB_CmmtDelChk() {
 	var o = document.getElementById("<%= WNTxtPwd.ClientID %>");
-	if (o.value == "") { alert("비밀번호를 입력해 주세요."); o.focus(); return false; }
+	if (o && o.value == "") { alert("비밀번호를 입력해 주세요."); o.focus(); return false; }
 	return true;
 }
 </script>
@@ -14,7 +14,7 @@ function NB_CmmtDelChk() {
 <body>
 <form id="CmmtDel" method="post" runat="server">
 <div style="display:<%= dispNotLogin %>">
-코멘트 비밀번호: <asp:TextBox id="WNTxtPwd" runat="server" TextMode="Password" />
+<% if (WNTxtPwd.Visible) { %>코멘트 비밀번호: <% } else { %>코멘트를 삭제하시겠습니까? <% } %><asp:TextBox id="WNTxtPwd" runat="server" TextMode="Password" />
 <asp:ImageButton id="WBImgDelOk" runat="server" AlternateText="삭제" OnClientClick="return NB_CmmtDelChk();" />
 <a href="javascript:self.close();">닫기</a>
 </div>

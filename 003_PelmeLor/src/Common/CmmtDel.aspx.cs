@@ -52,6 +52,7 @@ namespace PelmeLor.Common
             //
             InitializeComponent();
             base.OnInit(e);
+            ViewStateUserKey = NBCmnUtil.GetCookieValue("MBNO");     // 다른 회원의 페이지로 만든 삭제 요청은 받지 않는다.
         }
 		
 		/// <summary>
@@ -85,7 +86,13 @@ namespace PelmeLor.Common
             {
                 if (NBUtil.isAdminLogin(mBoardCfg.bps_level_info) || NBUtil.isLogin())
                 {
-                    if (!NBUtil.StrEmptyChk(this.mBoardNo) && !NBUtil.StrEmptyChk(this.mIdxNo) && !NBUtil.StrEmptyChk(this.mCmmtIdx))
+                    // 주소를 여는 것만으로는 지우지 않는다. 로그인한 회원은 비밀번호 없이 삭제 버튼으로 지운다.
+                    if (!IsPostBack)
+                    {
+                        this.WNTxtPwd.Visible = false;
+                        DispDirectDel(false);
+                    }
+                    else if (!NBUtil.StrEmptyChk(this.mBoardNo) && !NBUtil.StrEmptyChk(this.mIdxNo) && !NBUtil.StrEmptyChk(this.mCmmtIdx))
                     {
                         DelCmmt(this.mIdxNo, this.mCmmtIdx, this.mBoardNo, true);
                     }
@@ -109,6 +116,10 @@ namespace PelmeLor.Common
 		{
             try
             {
+                if (NBUtil.isAdminLogin(mBoardCfg.bps_level_info) || NBUtil.isLogin())
+                {
+                    return;     // NotPassDelete에서 지웠다.
+                }
                 if (this.WNTxtPwd.Text.Trim().Length > 0)
                 {
                     if (!NBUtil.StrEmptyChk(this.mBoardNo) && !NBUtil.StrEmptyChk(this.mIdxNo) && !NBUtil.StrEmptyChk(this.mCmmtIdx))
