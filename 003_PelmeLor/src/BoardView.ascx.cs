@@ -234,14 +234,10 @@ namespace PelmeLor
 					}
 					else
 					{
-						// 링크를 타고 왔는지를 확인한다.
-						if(Request.UrlReferrer != null) 
+						// 비밀번호 창(PrivateWin)에서 비밀번호를 맞혔는지를 세션으로 확인한다.
+						if((mPageQryInfo.sBoardNo + "_" + mPageQryInfo.sIdxNo).Equals(Session["PrivatePassIdx"]))
 						{
-							string[] arrTempStr = Request.UrlReferrer.AbsoluteUri.Split('/');
-							string sFileName = arrTempStr[arrTempStr.Length-1];
-							
-							if(sFileName.ToUpper().StartsWith(NBLib.PrivateAllowURL) == true)
-								return true;
+							return true;
 						}
 					}
 				}

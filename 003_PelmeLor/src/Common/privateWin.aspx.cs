@@ -73,6 +73,7 @@ namespace PelmeLor.Common {
 
         private void GoView() {
             //view 화면으로 이동
+            Session["PrivatePassIdx"] = mPageQryInfo.sBoardNo + "_" + mPageQryInfo.sIdxNo;
             string strUrl = this.Request.Url.ToString().Replace("Common/PrivateWin", "Board");
             this.Response.Redirect(strUrl, false);
         }
