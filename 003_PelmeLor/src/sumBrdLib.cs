@@ -68,7 +68,8 @@ namespace PelmeLor
 				// 입력파라메터체크
 				ParamValidChk(arrParm);
 
-				string rssSrc = "http://" + HttpContext.Current.Request.Url.Host;
+				// 요청의 Host 헤더가 아닌, 요청을 받은 이 서버의 주소에서 읽는다.
+				string rssSrc = "http://" + HttpContext.Current.Request.ServerVariables["LOCAL_ADDR"];
 				rssSrc = rssSrc + "/PelmeLor/Common/BoardRss.aspx?bno=" + arrParm[0];
 
 				XmlNode chan = GetBoardSrcItem(rssSrc);
@@ -169,7 +170,7 @@ namespace PelmeLor
 				ParamValidChk(arrParm);
 
 				// RSS 정보 조회
-				string rssSrc = "http://" + HttpContext.Current.Request.Url.Host;
+				string rssSrc = "http://" + HttpContext.Current.Request.ServerVariables["LOCAL_ADDR"];
 				rssSrc = rssSrc +
 					"/PelmeLor/Common/GlobalSearch.aspx?tcnt=" + arrParm[0] +
 					"&type=" + arrParm[1] +
