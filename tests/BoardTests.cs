@@ -24,7 +24,7 @@ public class BoardTests
         Site.Exec(Site.DbName, $"INSERT INTO NB_CategoryData (board_no, cat_code, cat_name) VALUES ('{bno}', '01', N'질문')");
         Site.Exec(Site.DbName, $"INSERT INTO NB_CategoryData (board_no, cat_code, cat_name) VALUES ('{bno}', '02', N'잡담')");
         for (int i = 0; i < 11; i++)
-            await Posts.WriteAsGuest(bno, $"글{i:00}", $"내용{i:00}", more: i == 3 ? new() { ["WNDdlCatList"] = "02" } : null);
+            await Posts.WriteAsGuest(bno, $"글{i:00}", $"내용{i:00}", more: i == 3 ? new() { ["WNDdlCatList"] = "02" } : i == 5 ? new() { ["WNTxtName"] = "O'Brien" } : null);
         var admin = await Members.Login(bno, "admin", "admin1234");
         await admin.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=WRITE");
         await admin.Post(new() { ["WNTxtSubject"] = "공지", ["WNTxtContent"] = "공지 내용", ["WNChkNotice"] = "on", ["WNTxtEmail"] = "a@example.com" }, "WBImgSave");
@@ -34,6 +34,8 @@ public class BoardTests
         Assert.Contains($"href=\"/PelmeLor/Board.aspx?bno={bno}&amp;mode=WRITE", web.Html);
         Assert.Equal(new[] { "공지", "글10", "글09", "글08", "글07", "글06", "글05", "글04", "글03", "글02" }, Subjects(web.Html));
         Assert.Contains("전체 12건 (1/2", Text(web.Html));
+        // The writer's name reaches the name pop-up whole, quote and all.
+        Assert.Contains("O'Brien", Regex.Matches(web.Html, "viewNamePopUp\\('\\d+', '((?:[^'\\\\]|\\\\.)*)'").Select(m => Regex.Unescape(m.Groups[1].Value)));
         await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST&goto=2");
         Assert.Equal(new[] { "글01", "글00" }, Subjects(web.Html).Where(s => s != "공지"));
         await web.Get($"/PelmeLor/Board.aspx?bno={bno}&mode=LIST&goto=1&srch_yn=1&srch_txt={Uri.EscapeDataString("내용07")}&srch_opt=4");

@@ -1062,7 +1062,7 @@ namespace BoardLib {
                 sbLinkStr.Append("&reply=" + sReplyYN);
             }
             if (!StrEmptyChk(sCatName)) {
-                sbLinkStr.Append("&cat=" + sCatName);
+                sbLinkStr.Append("&cat=" + HttpContext.Current.Server.UrlEncode(sCatName));
             }
             return sbLinkStr.ToString();
         }
@@ -1913,7 +1913,7 @@ namespace BoardLib {
                     string sCompData = string.Empty;
                     sCompData = "'" + sBoardNo + "', ";
                     if (!StrEmptyChk(oListRow["writer"].ToString())) {
-                        sCompData = sCompData + "'" + oListRow["writer"].ToString() + "', ";
+                        sCompData = sCompData + "'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(oListRow["writer"].ToString())) + "', ";
                     } else {
                         sCompData = sCompData + "'', ";
                     }
@@ -1923,7 +1923,7 @@ namespace BoardLib {
                         sCompData = sCompData + "'', ";
                     }
                     if (!StrEmptyChk(oListRow["email"].ToString())) {
-                        sCompData = sCompData + "'" + oListRow["email"].ToString() + "'";
+                        sCompData = sCompData + "'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(oListRow["email"].ToString())) + "'";
                     } else {
                         sCompData = sCompData + "'' ";
                     }
