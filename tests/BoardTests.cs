@@ -77,6 +77,13 @@ public class BoardTests
 
         await Posts.WriteAsGuest(bno, " ", "제목 없음");
         Assert.Equal(1, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
+
+        // Only the listed tags are taken, each of them.
+        Site.Exec(Site.DbName, $"UPDATE NB_BoardCfg SET html_use = '2', use_htmltag = 'b;i' WHERE board_no = '{bno}'");
+        await Posts.WriteAsGuest(bno, "태그 글", "<b>굵게</b> <i>기울여</i>", more: new() { ["WNChkHtml"] = "on" });
+        await Posts.WriteAsGuest(bno, "표 글", "<table></table>", more: new() { ["WNChkHtml"] = "on" });
+        Assert.Equal(2, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno}"));
+        Assert.Equal(1, Site.Scalar(Site.DbName, $"SELECT COUNT(*) FROM NB_BoardData_{bno} WHERE subject = N'태그 글'"));
     }
 
     [Fact]

@@ -2423,7 +2423,8 @@ namespace BoardLib {
                                     Regex r = new Regex("<[^>]*>");
                                     MatchCollection mc = r.Matches(sContentBody);
                                     foreach (Match m in mc) {
-                                        if (!m.Value.StartsWith("<" + sTag) && !m.Value.StartsWith("</" + sTag)) {
+                                        // 허용된 태그 중 어느 하나로 시작하면 된다.
+                                        if (!Array.Exists(arrHtmlUseTag, t => t.Trim().Length > 0 && (m.Value.StartsWith("<" + t) || m.Value.StartsWith("</" + t)))) {
                                             throw new Exception("글 내용에 허용되지 않는 HTML 태그 (" + m.Value + ")가 포함되어 있습니다.");
                                         }
                                     }
