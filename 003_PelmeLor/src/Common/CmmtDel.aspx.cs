@@ -52,7 +52,8 @@ namespace PelmeLor.Common
             //
             InitializeComponent();
             base.OnInit(e);
-            ViewStateUserKey = NBCmnUtil.GetCookieValue("MBNO");     // 다른 회원의 페이지로 만든 삭제 요청은 받지 않는다.
+            // 다른 회원의 페이지로 만든 삭제 요청은 view state 검사에서 막힌다 (.NET Framework; Mono는 이 키를 쓰지 않는다).
+            ViewStateUserKey = NBCmnUtil.GetCookieValue("MBNO");
         }
 		
 		/// <summary>
