@@ -845,6 +845,7 @@ namespace SydeNix.Body.MngPages.MemberPage
 				Response.Close();
 				Response.End();
 			}
+			catch(System.Threading.ThreadAbortException) { throw; }	// Response.End()의 중단은 오류로 잡지 않는다 (Mono에서 잡으면 다음 요청이 실패한다).
 			catch(Exception ex)
 			{ NBCmnUtil.ViewAlertMsg(this.Page, ex.Message); }
 			finally
